@@ -1,0 +1,10 @@
+namespace UnityEngine.Cloud.Analytics
+{
+    internal interface ISessionEventQueueFactory
+    {
+        /// <summary>
+        /// Creates an empty event queue.
+        /// </summary>
+        ISessionEventQueue CreateSessionEventQueue();
+    }
+}
