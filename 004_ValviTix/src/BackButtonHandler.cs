@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BradaVik.Util;
 
 public class BackButtonHandler : MonoBehaviour {
 

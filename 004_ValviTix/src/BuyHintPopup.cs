@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BradaVik.Ad;
-using BradaVik.Util;
 
 /// <summary>
 /// Singleton popup with a title, three body lines and up to buttons.Length buttons; the result goes

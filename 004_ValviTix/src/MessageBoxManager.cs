@@ -22,7 +22,14 @@ public enum CFHMessageBoxResult
    Cancel,
    Yes,
    No,
-   Close
+   Close,
+   None,
+   Custom1,
+   Custom2,
+   Custom3,
+   Custom4,
+   CustomButton1 = Custom1,
+   CustomButton2 = Custom2
 }
 
 [ExecuteInEditMode]
@@ -58,7 +65,7 @@ public class MessageBoxManager : CFHSingleton<MessageBoxManager>
 	/// OnUpdateOverride. Custom is not handled by the switch, so the previous buttons are kept.
 	/// </summary>
 	public static void ShowMessageBox(string title, string line1, string line2, string line3, CFHMessageBoxButtons buttons,
-									  Action<GUIButton, CFHMessageBoxResult> completed)
+									  Action<GUIButton, CFHMessageBoxResult> completed = null)
 	{
 		if (Instance.messageBox == null)
 		{

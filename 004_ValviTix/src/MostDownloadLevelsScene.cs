@@ -119,7 +119,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
 				keysValues["UnseenNewOnlineLevelsCount"] = 0;
 				keysValues["LiveTileImagesList"] = cycleImagesList;
 				Utility.WriteSettings(keysValues);
-				PuzzleBank.UpdateCommonLiveTile(null);
+				PuzzleBank.UpdateCommonLiveTile((string)null);
 				break;
 			case ListType.MostDownloads:
 				titlePopularLevels.gameObject.SetActive(true);

@@ -157,7 +157,7 @@ public class OnlineLevelButton : MonoBehaviour
         PuzzleBank.SharedInstance.LikePuzzle(button.value as PuzzleData, CFHPlayer.SharedInstance.Id,
         (result)=>
         {
-            if ((ResponseStatus)result.Status == ResponseStatus.Succeeded)
+            if (result.Status == ServiceResponseStatus.Success)
             {
                 if ((bool)result.Data.Succeeded)
                 {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Bitrave.Azure;
 using Bitrave.Azure.Mobileservices;
 using ValviTix.Services;
-using ValviTix.Util;
 
 /// <summary>
 /// Account panel that shows either the uGUI input fields or the legacy GUITextBox controls, chosen

@@ -115,10 +115,6 @@ public class StoreScene : SceneBase {
                     isAdPlayed = true;
                     break;
                 }
-                case BradaVik.Ad.AdvertisingState.Error:
-                {
-                    break;
-                }
             }
 
             deltaTime += Time.deltaTime;

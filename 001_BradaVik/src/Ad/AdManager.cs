@@ -12,6 +12,9 @@ namespace BradaVik.Ad
         NonLinear,
         PlayRequested = 100,
         ErrorOccured = 101,
+        // The names StoreScene and BuyHintPopup read for these states.
+        Idle = None, WaitingForAd = PlayRequested, ShowingAd = Linear, Unavailable = ErrorOccured,
+        AD_NOTREADY = None, AD_READY = PlayRequested, AD_SUCCESS = Linear, AD_COMPLETED = NonLinear, AD_FAILED = ErrorOccured,
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using ValviTix;
 using BradaVik;
-using Facebook;
+using FacebookCross.Facebook;
 using Newtonsoft.Json;
 
 namespace ValviTix
@@ -83,7 +83,7 @@ namespace ValviTix
 
 			set
 			{
-				ApplicationModel.GameManager.ReadSetting<bool>(IsAdsEnabledKey, value);
+				ApplicationModel.GameManager.WriteSetting(IsAdsEnabledKey, value);
 				_isAdsEnabled = value;
 			}
 		}

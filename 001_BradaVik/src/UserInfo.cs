@@ -1,0 +1,9 @@
+namespace BradaVik
+{
+    /// <summary>
+    /// The signed-in user that IPlatformHelper.GetUserInfo reports.
+    /// </summary>
+    public class UserInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace UnityEngine.Cloud.Analytics
+{
+    public interface IApplication
+    {
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Outcome of HintManager.BuyHint.
+/// </summary>
+public enum BuyHintResult
+{
+    Success,
+    ErrorNotEnoughCredit,
+}

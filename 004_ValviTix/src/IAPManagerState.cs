@@ -1,0 +1,9 @@
+/// <summary>
+/// IAPManager's billing state; Initializing comes first, as the default read before Initialize.
+/// </summary>
+public enum IAPManagerState
+{
+    Initializing,
+    Initialized,
+    InitializeFailed,
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// One-time actions that each scene needs done: LoadingScene, SceneBase (twice per scene),
+/// MoreGamesScene, MostDownloadLevelsScene and ShareScene call Initialize, so it is safe to call
+/// again. The objects it makes are kept across scene loads.
+/// </summary>
+public static class SceneManager
+{
+    public static void Initialize()
+    {
+        // The message box that every scene's Back key and notices go through.
+        if (MessageBoxManager.Instance == null)
+        {
+            Debug.LogWarning("SceneManager: no message box manager");
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The type of PuzzleBank's unused proxy field.
+/// </summary>
+public class WebServiceProxy
+{
+}
