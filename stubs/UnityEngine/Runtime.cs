@@ -58,8 +58,18 @@ namespace UnityEngine
         static string queuedText = "";
         public static Vector3 mousePosition { get; private set; }
         public static string inputString { get; private set; }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
+        static Vector3 lastPointer;
+        /// <summary>The pointer is a finger on a touch screen: one touch while it is down, and in the frame it lifts.</summary>
+        public static Touch[] touches
+        {
+            get
+            {
+                if (!buttonHeld && !buttonUp) return new Touch[0];
+                var phase = buttonDown ? TouchPhase.Began : buttonUp ? TouchPhase.Ended : (mousePosition != lastPointer ? TouchPhase.Moved : TouchPhase.Stationary);
+                return new[] { new Touch { fingerId = 0, position = mousePosition, deltaPosition = mousePosition - lastPointer, deltaTime = Time.deltaTime, tapCount = 1, phase = phase } };
+            }
+        }
+        public static int touchCount { get { return touches.Length; } }
         public static bool multiTouchEnabled = false;
         public static bool anyKeyDown { get { return down.Count > 0 || buttonDown; } }
         public static bool anyKey { get { return held.Count > 0 || buttonHeld; } }
@@ -98,6 +108,7 @@ namespace UnityEngine
         }
         internal static void EndFrame()
         {
+            lastPointer = mousePosition;
             if (buttonUp) forcedTarget = null;
         }
 
@@ -130,7 +141,8 @@ namespace UnityEngine
         internal static int loadedLevelValue = -1;
         internal static string loadedLevelNameValue = "";
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static int targetFrameRate = -1;
+        static int frameRate = -1;
+        public static int targetFrameRate { get { return frameRate; } set { frameRate = value; Engine.Output("[app] target frame rate " + value); } }
         public static bool runInBackground;
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
         public static int loadedLevel { get { return loadedLevelValue; } }
@@ -231,7 +243,12 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("error", message, LogType.Error); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception ex) { Write("exception", ex, LogType.Exception); }
+        public static void LogException(Exception ex)
+        {
+            // The exception and the frame it came from, as the console shows them.
+            var at = (ex.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
+            Write("exception", ex.GetType().Name + ": " + ex.Message + " " + at, LogType.Exception);
+        }
         public static void LogException(Exception ex, Object context) { LogException(ex); }
         public static void Break() { Engine.Output("[break] Debug.Break"); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
