@@ -17,6 +17,9 @@ public static class Host
     public static void Start()
     {
         Engine.Reset();
+        // A seed makes the dice repeatable (GAME_RANDOM_SEED), as a test or a demonstration wants.
+        int seed;
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out seed)) UnityEngine.Random.seed = seed;
         Platform = new HostPlatformHelper();
         BradaVik.Utility.PlatformHelper = Platform;
         BradaVik.Utility.AppReviewer = new HostAppReviewer(Platform);
@@ -178,7 +181,7 @@ public static class Host
         {
             var p = ScreenOf(go);
             string label = tappable && Label(go) != null && tm == null ? " [" + Label(go) + "]" : "";
-            Engine.Output(new string(' ', depth * 2) + go.name + label + text + (tappable ? string.Format(CultureInfo.InvariantCulture, " @{0:0},{1:0}", p.x, p.y) : ""));
+            Engine.Output(new string(' ', depth * 2) + go.name + label + text + string.Format(CultureInfo.InvariantCulture, " @{0:0},{1:0}", p.x, p.y));
         }
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf && !(tappable && child.name == "Text")) ShowTree(child.gameObject, depth + (tappable || text.Length > 0 ? 1 : 0));

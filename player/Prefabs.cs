@@ -30,7 +30,7 @@ public static class Prefabs
         {
             s.MusicAudioSource = music;
             s.SoundFxAudioSource = fx;
-            s.SoundBank = SoundNames.Select(n => new AudioClip { name = n, length = 2f }).ToList();
+            s.SoundBank = SoundNames.Select(n => new AudioClip { name = n, length = 0.3f }).ToList();
         });
         return go;
     }

@@ -11,8 +11,11 @@ public static class Scenes
     public static void Register()
     {
         Engine.RegisterScene("Loading", Loading);
+        Engine.RegisterScene("GameBoardScene", BoardScenes.Board);
         Engine.RegisterScene("MainMenu", MainMenu);
-        Engine.RegisterScene("GameSetupScene", () => Plain<SceneBase>("GameSetupScene"));
+        Engine.RegisterScene("GameSetupScene", BoardScenes.GameSetup);
+        Engine.RegisterScene("SeatMenu", BoardScenes.SeatMenu);
+        Engine.RegisterScene("ModelViewer", BoardScenes.ModelViewer);
         Engine.RegisterScene("Store", () => Plain<SceneBase>("Store"));
         Engine.RegisterScene("Settings", () => Plain<SceneBase>("Settings"));
         Engine.RegisterScene("MoreApps", () => Plain<SceneBase>("MoreApps"));

@@ -13,6 +13,8 @@ using Xunit;
 public sealed class Session : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    /// <summary>The dice's seed (GAME_RANDOM_SEED), so a game can be replayed.</summary>
+    public int Seed = 1;
 
     public string Run(params string[] commands)
     {
@@ -24,6 +26,7 @@ public sealed class Session : IDisposable
             UseShellExecute = false,
         };
         psi.Environment["GAME_DATA_DIR"] = DataDir;
+        psi.Environment["GAME_RANDOM_SEED"] = Seed.ToString();
         using (var p = Process.Start(psi))
         {
             foreach (var c in commands) p.StandardInput.WriteLine(c);

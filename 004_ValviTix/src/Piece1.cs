@@ -471,7 +471,7 @@ public class Piece1 : MonoBehaviour {
 
 			if (nearHome == false) {
 
-				int targetField2 = GetTargetField(cField, GameBoardScene.diceNo);
+				int targetField2 = GetTargetField(cField, dc);
 
 				if (GameBoardScene.f[targetField2] != p) {
 					return true;

@@ -8,7 +8,7 @@ public class selection : MonoBehaviour
 {
     void Update()
     {        
-        int gTurn = game.turn;
+        int gTurn = (int)GameBoardScene.turn;
 
         // Any turn value outside 1 to 4, including 0, leaves the marker where it already is.
         if (gTurn == 1)

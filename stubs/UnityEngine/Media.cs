@@ -109,8 +109,8 @@ namespace UnityEngine
         bool Start(string name, string verb)
         {
             if (this[name] == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+            if (Current != name && gameObject.activeInHierarchy) Engine.Output("[animation] " + gameObject.name + " " + verb + " " + name);
             Current = name;
-            Engine.Output("[animation] " + gameObject.name + " " + verb + " " + name);
             return true;
         }
         public bool Play() { return clip != null && Start(clip.name, "play"); }

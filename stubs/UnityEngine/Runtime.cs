@@ -123,7 +123,13 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) { return b == 0 && buttonUp; }
         public static bool GetMouseButton(int b) { return b == 0 && buttonHeld; }
         public static bool GetButtonDown(string name) { return name == "Fire1" && buttonDown; }
-        public static float GetAxis(string name) { return 0f; }
+        /// <summary>"Mouse X"/"Mouse Y": the pointer's move this frame, at the default sensitivity of 0.1 per pixel.</summary>
+        public static float GetAxis(string name)
+        {
+            if (name == "Mouse X") return (mousePosition.x - lastPointer.x) * 0.1f;
+            if (name == "Mouse Y") return (mousePosition.y - lastPointer.y) * 0.1f;
+            return 0f;
+        }
         public static Touch GetTouch(int i) { return touches[i]; }
     }
 
