@@ -1,23 +1,34 @@
+using System.IO;
 using System.IO.IsolatedStorage;
 
 namespace BradaVik
 {
     /// <summary>
-    /// Default versions that do no file work.
+    /// Files in the app's own storage (its data folder); relative paths are taken from there.
     /// </summary>
     public class FileIO
     {
+        static string FullPath(string path)
+        {
+            return Path.Combine(UnityEngine.Application.persistentDataPath, path);
+        }
+
         /// <summary>
-        /// Always returns an empty string instead of a path.
+        /// Saves a tile image where live tiles read their images (Shared/ShellContent) and returns
+        /// its path.
         /// </summary>
         public static string CreateFileForLiveTile(string fileName, byte[] data)
         {
-            return string.Empty;
+            string path = Path.Combine("Shared", "ShellContent", fileName);
+            WriteAllBytes(path, data);
+            return FullPath(path);
         }
 
         public static void WriteAllBytes(string path, byte[] data)
         {
-          
+            string full = FullPath(path);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            File.WriteAllBytes(full, data);
         }
     }
 }

@@ -21,13 +21,30 @@ namespace BradaVik
         }
 
         /// <summary>
-        /// Always reports success; the tile data and URI are not examined.
+        /// Creates or updates the tile on the phone's start screen; an update of a tile that is not
+        /// there does not create it.
         /// </summary>
         private static bool CreateLiveTileHelper(string tileName, FlipTileData data, Uri navigateUri, bool createIfNotExists)
         {
-            bool success = true;
+            var tile = NewTile(tileName, "flip", data, navigateUri);
+            tile.Count = data.Count;
+            tile.BackContent = data.WideBackContent ?? data.BackContent;
+            AddImage(tile, data.BackgroundImage);
+            AddImage(tile, data.WideBackgroundImage);
+            return PhoneHost.StartScreen.Set(tile, createIfNotExists);
+        }
 
-            return success;
+        static PhoneHost.Tile NewTile(string tileName, string kind, ShellTileData data, Uri navigateUri)
+        {
+            return new PhoneHost.Tile { Name = tileName ?? string.Empty, Kind = kind, Title = data.Title, NavigateUri = navigateUri == null ? null : navigateUri.ToString() };
+        }
+
+        static void AddImage(PhoneHost.Tile tile, Uri image)
+        {
+            if (image != null)
+            {
+                tile.Images.Add(image.ToString());
+            }
         }
 
         //cycle tile
@@ -41,15 +58,15 @@ namespace BradaVik
             return CreateLiveTileHelper(tileName, data, navigateUri, false);
         }
 
-        /// <summary>
-        /// Always reports success, as the flip-tile overload does.
-        /// </summary>
         private static bool CreateLiveTileHelper(string tileName, CycleTileData data, Uri navigateUri, bool createIfNotExists)
         {
-            bool success = true;
-
-
-            return success;
+            var tile = NewTile(tileName, "cycle", data, navigateUri);
+            tile.Count = data.Count;
+            foreach (var image in data.CycleImages ?? new System.Collections.Generic.List<Uri>())
+            {
+                AddImage(tile, image);
+            }
+            return PhoneHost.StartScreen.Set(tile, createIfNotExists);
         }
 
         //Iconic tile
@@ -63,32 +80,25 @@ namespace BradaVik
             return CreateLiveTileHelper(tileName, data, navigateUri, false);
         }
 
-        /// <summary>
-        /// IconicTileData is declared outside the files shown; this overload also always reports
-        /// success.
-        /// </summary>
         private static bool CreateLiveTileHelper(string tileName, IconicTileData data, Uri navigateUri, bool createIfNotExists)
         {
-            bool success = true;
-
-            return success;
+            return PhoneHost.StartScreen.Set(NewTile(tileName, "iconic", data, navigateUri), createIfNotExists);
         }
 
         /// <summary>
-        /// Returns true although nothing is removed.
+        /// False when no such tile is on the start screen; the app's own tile cannot be removed.
         /// </summary>
         public static bool RemoveLiveTile(string tileName)
         {
-            return true;
+            return PhoneHost.StartScreen.Remove(tileName);
         }
 
         /// <summary>
-        /// Always true, so code that guards on this before creating a tile will always take the
-        /// update path.
+        /// The app's own tile (an empty name) is always there.
         /// </summary>
         public static bool IsLiveTileExists(string tileName)
         {
-            return true;
+            return PhoneHost.StartScreen.Exists(tileName);
         }
     }
 }

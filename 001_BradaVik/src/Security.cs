@@ -3,16 +3,16 @@ using System.Security.Cryptography;
 namespace BradaVik
 {
     /// <summary>
-    /// Placeholder for random byte generation.
+    /// Cryptographic random bytes.
     /// </summary>
     public class Security
     {
         /// <summary>
-        /// Leaves the buffer unchanged, so the caller's bytes are neither random nor cleared.
+        /// Fills the whole buffer with cryptographic random bytes.
         /// </summary>
         public static void GetRNGCryptoBytes(byte[] data)
         {
-            
+            RandomNumberGenerator.Fill(data);
         }
     }
 }

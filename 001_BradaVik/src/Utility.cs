@@ -11,8 +11,8 @@ namespace BradaVik
     {
         public static string GetDeviceId()
         {
-            // Returns a fixed string for every device, so it can't tell devices apart.
-            return "FakePCDeviceId";
+            // The fixed string stands in only when no platform helper is set.
+            return PlatformHelper != null ? PlatformHelper.GetDeviceId() : "FakePCDeviceId";
         }
 
       
