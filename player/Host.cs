@@ -181,7 +181,9 @@ public static class Host
         {
             var p = ScreenOf(go);
             string label = tappable && Label(go) != null && tm == null ? " [" + Label(go) + "]" : "";
-            Engine.Output(new string(' ', depth * 2) + go.name + label + text + string.Format(CultureInfo.InvariantCulture, " @{0:0},{1:0}", p.x, p.y));
+            var r = go.GetComponent<Renderer>();
+            string alpha = r != null && r.material.color.a < 0.995f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", r.material.color.a) : "";
+            Engine.Output(new string(' ', depth * 2) + go.name + label + text + alpha + string.Format(CultureInfo.InvariantCulture, " @{0:0},{1:0}", p.x, p.y));
         }
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf && !(tappable && child.name == "Text")) ShowTree(child.gameObject, depth + (tappable || text.Length > 0 ? 1 : 0));

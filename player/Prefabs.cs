@@ -19,6 +19,7 @@ public static class Prefabs
         Engine.RegisterPrefab("GUIMessageBox", MessageBoxPrefab);
         Engine.RegisterPrefab("MessageBoxButton", () => Button("MessageBoxButton", null, 0, 0, "", "OnMessageBoxButtonClicked").gameObject);
         Engine.RegisterPrefab("ProgressIndicatorPrefab", ProgressIndicatorPrefab);
+        Engine.RegisterPrefab("Keyboard", ControlScenes.KeyboardPrefab);
     }
 
     static GameObject SoundManagerPrefab()

@@ -17,12 +17,12 @@ public static class Scenes
         Engine.RegisterScene("SeatMenu", BoardScenes.SeatMenu);
         Engine.RegisterScene("ModelViewer", BoardScenes.ModelViewer);
         Engine.RegisterScene("Store", () => Plain<SceneBase>("Store"));
-        Engine.RegisterScene("Settings", () => Plain<SceneBase>("Settings"));
+        Engine.RegisterScene("Settings", ControlScenes.Settings);
         Engine.RegisterScene("MoreApps", () => Plain<SceneBase>("MoreApps"));
         Engine.RegisterScene("MoreGames", () => Plain<SceneBase>("MoreGames"));
-        Engine.RegisterScene("Tutorial", () => Plain<Tutorial>("Tutorial"));
-        Engine.RegisterScene("About", () => Plain<SceneBase>("About"));
-        Engine.RegisterScene("Leaderboard", () => Plain<SceneBase>("Leaderboard"));
+        Engine.RegisterScene("Tutorial", ControlScenes.Tutorial);
+        Engine.RegisterScene("About", ControlScenes.About);
+        Engine.RegisterScene("Leaderboard", ControlScenes.Leaderboard);
     }
 
     static void Loading()
@@ -56,5 +56,7 @@ public static class Scenes
         for (int i = 0; i < buttons.Length; i++)
             Button(buttons[i][0], root.transform, 0, 4f - i * 1.1f, buttons[i][0], buttons[i][1]);
         Add<MainMenuScene>(root, s => s.SceneName = "MainMenu");
+        // Back on the main menu leaves the app, after an open message box.
+        Add<BackButtonHandler>(root, b => b.CloseApp = true);
     }
 }

@@ -48,6 +48,18 @@ public class CheckboxGroup : GUIControl
 	}
 
     /// <summary>
+    /// A tap on a listed checkbox (the message it sends upwards to this group) selects it; its
+    /// own input handling has toggled it already, so a tap on the checked one keeps it checked.
+    /// </summary>
+    void OnCheckboxIsCheckChanged(CheckBox chk)
+    {
+        if (checkboxes.Contains(chk))
+        {
+            Select(chk);
+        }
+    }
+
+    /// <summary>
     /// Tapping the already-checked box is consumed without change, so a selection can never be
     /// cleared by tapping.
     /// </summary>

@@ -74,8 +74,7 @@ public class GUIInputManager : MonoBehaviour
             swipeStartTime = Time.time;
         }
 
-		// Touch overrides mouse. Any phase except Ended or Canceled counts as a press, so a held
-		// or moving touch offers input every frame.
+		// Touch overrides mouse. Only the frame a touch begins counts as a press.
 		if (Input.touchCount > 0)
 		{
 			switch(Input.touches[0].phase)
@@ -83,9 +82,6 @@ public class GUIInputManager : MonoBehaviour
 			case TouchPhase.Ended:
 			case TouchPhase.Canceled:
 				hasMouseUpOccured = true;
-				break;
-			default:
-				hasMouseDownOccured = true;
 				break;
 			}
 

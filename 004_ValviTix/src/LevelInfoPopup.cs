@@ -18,7 +18,7 @@ public class LevelInfoPopup : MonoBehaviour {
   public Vector2 dockOriginVisible = new Vector2(0.5f, 0.5f);
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
     _followCamera = gameObject.GetComponent<FollowCamera>();
 	}
 

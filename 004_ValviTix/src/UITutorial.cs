@@ -44,7 +44,8 @@ public class UITutorial : MonoBehaviour
         {
             if (PlayerPrefs.GetInt(keySuppressed) != 0)
             {
-                ui.gameObject.SetActive(false);
+                if (ui != null)
+                    ui.gameObject.SetActive(false);
                 suppressed = true;
             }
         }

@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly Queue<KeyValuePair<int, AsyncOperation>> pendingLoads = new Queue<KeyValuePair<int, AsyncOperation>>();
+        static readonly Dictionary<AsyncOperation, int> loadAfterFrame = new Dictionary<AsyncOperation, int>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methodCache = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static int prefabDepth;
         static int deferDepth;
@@ -44,7 +45,7 @@ namespace UnityEngine
         {
             world.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
             awoken.Clear(); started.Clear(); enabledCalled.Clear(); prefabBuilders.Clear(); prefabs.Clear();
-            scenes.Clear(); pendingLoads.Clear(); Errors.Clear();
+            scenes.Clear(); pendingLoads.Clear(); loadAfterFrame.Clear(); Errors.Clear();
             prefabDepth = 0; deferDepth = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); GUI.Reset(); Application.Reset(); PlayerPrefs.Reload();
         }
@@ -563,7 +564,8 @@ namespace UnityEngine
         }
         internal static int SceneCount { get { return scenes.Count; } }
 
-        internal static AsyncOperation QueueLoad(int index, string requested)
+        /// <summary>A load happens at the end of the frame; an asynchronous one at the end of the next.</summary>
+        internal static AsyncOperation QueueLoad(int index, string requested, bool async = false)
         {
             var op = new AsyncOperation();
             if (index < 0 || index >= scenes.Count)
@@ -573,6 +575,7 @@ namespace UnityEngine
                 return op;
             }
             pendingLoads.Enqueue(new KeyValuePair<int, AsyncOperation>(index, op));
+            loadAfterFrame[op] = Time.frameCount + (async ? 1 : 0);
             return op;
         }
 
@@ -611,9 +614,10 @@ namespace UnityEngine
             foreach (var p in pendingDestroy.ToList())
                 if (Time.time >= p.Value) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
 
-            if (pendingLoads.Count > 0)
+            if (pendingLoads.Count > 0 && !QuitRequested && loadAfterFrame[pendingLoads.Peek().Value] <= Time.frameCount)
             {
                 var load = pendingLoads.Dequeue();
+                loadAfterFrame.Remove(load.Value);
                 LoadSceneNow(load.Key);
                 load.Value.progressValue = 1f;
                 load.Value.done = true;

@@ -183,8 +183,8 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Engine.QueueLoad(Engine.SceneIndex(name), name); }
         public static void LoadLevel(int index) { Engine.QueueLoad(index, index.ToString()); }
-        public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(Engine.SceneIndex(name), name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Engine.QueueLoad(index, index.ToString()); }
+        public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(Engine.SceneIndex(name), name, true); }
+        public static AsyncOperation LoadLevelAsync(int index) { return Engine.QueueLoad(index, index.ToString(), true); }
         public static void Quit() { Engine.Output("[app] quit"); Engine.Quit(); }
         public static void OpenURL(string url) { OpenedUrls.Add(url); Engine.Output("[open-url] " + url); }
         public static void ExternalCall(string functionName, params object[] args)
