@@ -11,6 +11,7 @@ public static class Scenes
     public static void Register()
     {
         Engine.RegisterScene("Loading", Loading);
+        OnlineScenes.Register();
         Engine.RegisterScene("GameBoardScene", BoardScenes.Board);
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("GameSetupScene", BoardScenes.GameSetup);
@@ -55,6 +56,7 @@ public static class Scenes
         };
         for (int i = 0; i < buttons.Length; i++)
             Button(buttons[i][0], root.transform, 0, 4f - i * 1.1f, buttons[i][0], buttons[i][1]);
+        OnlineScenes.PlayerPanel(root.transform);
         Add<MainMenuScene>(root, s => s.SceneName = "MainMenu");
         // Back on the main menu leaves the app, after an open message box.
         Add<BackButtonHandler>(root, b => b.CloseApp = true);

@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using BradaVik;
 using System.Collections.Generic;
-using Facebook;
+using FacebookCross.Facebook;
 
 public partial class AndroiSocialBridge:ISocial  
 {
@@ -32,7 +32,7 @@ public partial class AndroiSocialBridge:ISocial
 
 	public void FacebookLogin(string appId, string permissions, Action<bool> completedCallback)
     {
-        FB.Login(permissions, (res) =>
+        Facebook.GetFacebookInstance(appId).LogIn(permissions.Split(','), (res) =>
             {
                 // Login reports success whenever the result carries no error text.
                 if (!string.IsNullOrEmpty(res.Error))
@@ -55,10 +55,10 @@ public partial class AndroiSocialBridge:ISocial
 
 	public void FacebookLogout(Action<bool> completedCallback)
 	{
+        Facebook.GetFacebookInstance().LogOut();
         if (completedCallback != null)
         {
-            // Reports false without contacting Facebook.
-            completedCallback.Invoke(false);
+            completedCallback.Invoke(true);
         }
 	}
 
@@ -73,7 +73,7 @@ public partial class AndroiSocialBridge:ISocial
 
 	public string FacebookToken
 	{
-		get { return FB.AccessToken; }
+		get { return Facebook.GetFacebookInstance().AccessToken; }
 	}
 
 	public void GetFacebookPermissions(Action<IList<string>> completedCallback)
@@ -84,8 +84,7 @@ public partial class AndroiSocialBridge:ISocial
 
 	public bool IsFacebookConnected
 	{
-		// Always false.
-		get { return false; }
+		get { return Facebook.GetFacebookInstance().IsUserLogin; }
 	}
 
     #endregion

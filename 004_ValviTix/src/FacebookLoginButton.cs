@@ -1,9 +1,7 @@
-using BradaVik.Utility;
+using FacebookCross.Facebook;
 using ValviTix.ApplicationModel;
 
 using UnityEngine;
-
-using Social = BradaVik.Utility.Social;
 
 public class FacebookLoginButton : MonoBehaviour
 {
@@ -28,9 +26,9 @@ public class FacebookLoginButton : MonoBehaviour
 	void Update()
 	{
 		// Polls the connection state each frame so the label follows changes made elsewhere.
-		if (_isLogin != Social.IsFacebookConnected)
+		if (_isLogin != BradaVik.Utility.Social.IsFacebookConnected)
 		{
-			_isLogin = Social.IsFacebookConnected;
+			_isLogin = BradaVik.Utility.Social.IsFacebookConnected;
 			UpdateUI();
 		}
 	}
@@ -64,7 +62,7 @@ public class FacebookLoginButton : MonoBehaviour
 		
 		if (_isLogin)
 		{
-			Social.FacebookLogout((b) =>
+			BradaVik.Utility.Social.FacebookLogout((b) =>
 			{
 				_isLogin = false;
 				UpdateUI();
@@ -82,9 +80,9 @@ public class FacebookLoginButton : MonoBehaviour
 			// The context is saved before login, recording the current scene name with empty
 			// activity and data.
 			GameManager.WriteSetting("FacebookContext", context);
-			Social.FacebookLogin(ValviTixApplicationSettings.SharedInstance.FacebookAppId, permissions, b => 
+			BradaVik.Utility.Social.FacebookLogin(ValviTixApplicationSettings.SharedInstance.FacebookAppId, permissions, b => 
 			{
-				_isLogin = Social.IsFacebookConnected;
+				_isLogin = BradaVik.Utility.Social.IsFacebookConnected;
 				// The label is refreshed here only on success; Update changes it if the state
 				// changes later.
 				if (_isLogin)
@@ -101,19 +99,19 @@ public class FacebookLoginButton : MonoBehaviour
 	
 	void OnFBInitComplete()
 	{
-		_isLogin = FB.IsLoggedIn;
+		_isLogin = Facebook.GetFacebookInstance().IsUserLogin;
 		UpdateUI();
 	}
 	
 	void CallFBLogin()
 	{
-		FB.Login (permissions, LoginCallback);
+		Facebook.GetFacebookInstance().LogIn(permissions.Split(','), LoginCallback);
 	}	
 	
 	/// <summary>
 	/// An error is shown to the player; a cancelled login just refreshes the label.
 	/// </summary>
-	void LoginCallback(FBResult result)
+	void LoginCallback(RequestResult result)
 	{
 		if (result.Error != null)
 		{
@@ -124,9 +122,9 @@ public class FacebookLoginButton : MonoBehaviour
 				CFHMessageBoxButtons.Close,
 				null);
 		}
-		else if (!FB.IsLoggedIn)
+		else if (!Facebook.GetFacebookInstance().IsUserLogin)
 		{
-			_isLogin = FB.IsLoggedIn;
+			_isLogin = Facebook.GetFacebookInstance().IsUserLogin;
 			UpdateUI();
 		}
 		else
@@ -141,7 +139,7 @@ public class FacebookLoginButton : MonoBehaviour
 	
 	void CallFBLogout()
 	{
-		FB.Logout ();
+		Facebook.GetFacebookInstance().LogOut();
 
 		_isLogin = false;
 		UpdateUI();

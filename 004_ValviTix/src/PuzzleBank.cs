@@ -197,9 +197,8 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 				// A status code of 0 is treated as success throughout this class; HTTP codes are
 				// only mapped for the failure cases each method lists.
 				case 0:
-					// The callback receives the local object sent, not the server's reply, so any
-					// id assigned by the service is not carried back here.
-					callback(new ServiceResponse<PuzzleApp>(ServiceResponseStatus.Success, puzzleApp));
+					// The server's reply carries the id it assigned.
+					callback(new ServiceResponse<PuzzleApp>(ServiceResponseStatus.Success, azureResponse.ResponseData ?? puzzleApp));
 					break;
 
 				case (int)HttpStatusCode.Conflict:

@@ -190,7 +190,7 @@ public class ShareScene : MonoBehaviour
 					NFCPanel.gameObject.SetActive(false);
 					sharePanel.gameObject.SetActive(true);
 					break;
-				case NFCComminicationResult.HandheldBusy:
+				case NFCComminicationResult.ErrorConnectionInUse:
 					MessageBoxManager.ShowMessageBox("Error", "Device busy.",
 						"Do you want to cancel sharing in progress?",
 						string.Empty, CFHMessageBoxButtons.YesNo, (b, r) => {
