@@ -11,7 +11,6 @@ public static class Scenes
     public static void Register()
     {
         Engine.RegisterScene("Loading", Loading);
-        OnlineScenes.Register();
         Engine.RegisterScene("GameBoardScene", BoardScenes.Board);
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("GameSetupScene", BoardScenes.GameSetup);
@@ -24,6 +23,7 @@ public static class Scenes
         Engine.RegisterScene("Tutorial", ControlScenes.Tutorial);
         Engine.RegisterScene("About", ControlScenes.About);
         Engine.RegisterScene("Leaderboard", ControlScenes.Leaderboard);
+        OnlineScenes.Register();
     }
 
     static void Loading()

@@ -25,7 +25,7 @@ public class BoardTests
     [Fact]
     public void AHumanThrowsASixBringsATokenOutThrowsAgainAndMoves()
     {
-        using (var s = new Session { Seed = 12 })
+        using (var s = new Session { Seed = 4 })
         {
             var output = s.Run("tap Play", Ok, "tap dice", "show", "tap P1Token1", "wait 2", "show", "tap dice", "tap P1Token1", "wait 1");
             Assert.Contains("P1 threw 6", output);
@@ -33,7 +33,7 @@ public class BoardTests
             Assert.Contains("pick a token to move 6", select);
             Assert.Contains("P1Token1 @419,579\n    Mark \"can move\"", select);
             Assert.Contains("P1 (human): throw the dice (1 left)", Session.After(output, "show", 2));
-            Assert.Contains("P1 threw 3", output);
+            Assert.Contains("P1 threw 4", output);
             Assert.Contains("New turn: P3 (cpu)", Session.After(output, "wait 1"));
             Session.NoErrors(output);
         }
@@ -42,7 +42,7 @@ public class BoardTests
     [Fact]
     public void WithoutATokenOutAColourGetsThreeThrows()
     {
-        using (var s = new Session { Seed = 22 })
+        using (var s = new Session { Seed = 35 })
         {
             var output = s.Run("tap Play", Ok, "tap dice", "tap dice", "show", "tap dice");
             Assert.Contains("throw the dice (1 left)", Session.After(output, "show"));
@@ -71,7 +71,7 @@ public class BoardTests
     [Fact]
     public void LeavingSavesTheGameAndResumePutsTheTokensBack()
     {
-        using (var s = new Session { Seed = 12 })
+        using (var s = new Session { Seed = 4 })
         {
             // Colour 1 brings a token out and moves it; colour 3 (computer) throws no 6; colour 1 is to throw.
             var output = s.Run("tap Play", Ok, "tap dice", "tap P1Token1", "wait 2", "tap dice", "tap P1Token1", "wait 4", "show",
@@ -105,7 +105,7 @@ public class BoardTests
     [Fact]
     public void TurnMarkersFollowTheColourToMove()
     {
-        using (var s = new Session { Seed = 22 })
+        using (var s = new Session { Seed = 35 })
         {
             var output = s.Run("tap Play", Ok, "show", "tap dice", "tap dice", "tap dice", "show");
             var p1 = Session.After(output, "show");

@@ -17,6 +17,8 @@ public sealed class InProcess : IDisposable
         Application.persistentDataPath = dir;
         Engine.Output = s => { lock (output) output.AppendLine(s); };
         Host.Start();
+        // A first start shows the profile pane over the main menu; the player answers Later.
+        Host.Run("tap Later");
         UnityEngine.Random.seed = seed;
     }
 

@@ -15,6 +15,8 @@ public sealed class Session : IDisposable
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     /// <summary>The dice's seed (GAME_RANDOM_SEED), so a game can be replayed.</summary>
     public int Seed = 1;
+    /// <summary>Until the player registers, each start shows the profile pane over the main menu; the player answers Later.</summary>
+    public bool AnswerProfileLater = true;
 
     public string Run(params string[] commands)
     {
@@ -29,6 +31,7 @@ public sealed class Session : IDisposable
         psi.Environment["GAME_RANDOM_SEED"] = Seed.ToString();
         using (var p = Process.Start(psi))
         {
+            if (AnswerProfileLater) p.StandardInput.WriteLine("tap Later");
             foreach (var c in commands) p.StandardInput.WriteLine(c);
             p.StandardInput.Close();
             var err = p.StandardError.ReadToEndAsync();
