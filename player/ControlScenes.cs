@@ -80,6 +80,9 @@ public static class ControlScenes
         var back = Button("Back", root.transform, 0, -5.5f, "Back", "NavigateBack");
         back.useEasyTouch = true;
         AccountPanel(root.transform);
+        var facebook = Button("FacebookLogin", root.transform, 0, -4.4f, null, "OnFacebookLoginButtonClicked");
+        var label = Text("Text", facebook.transform, 0, 0, "");
+        Add<FacebookLoginButton>(facebook.gameObject, f => { f.label = label; f.permissions = "public_profile,publish_actions"; f.testButton = Obj("FacebookTest", facebook.transform); });
         Add<SceneBase>(root, s => s.SceneName = "Settings");
     }
 

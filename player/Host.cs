@@ -23,6 +23,7 @@ public static class Host
         Platform = new HostPlatformHelper();
         BradaVik.Utility.PlatformHelper = Platform;
         BradaVik.Utility.AppReviewer = new HostAppReviewer(Platform);
+        FacebookPage.Open();
         Prefabs.Register();
         Scenes.Register();
         Engine.LoadSceneNow(0);
@@ -152,7 +153,13 @@ public static class Host
         var candidates = Active().Where(named).ToList();
         if (candidates.Count == 0) candidates = Active().Where(g => string.Equals(Label(g), target, StringComparison.OrdinalIgnoreCase)).ToList();
         return candidates.OrderBy(g => g.GetComponent<Collider2D>() != null || g.GetComponent<Collider>() != null ? 0 : 1)
+                         .ThenBy(g => OnScreen(ScreenOf(g)) ? 0 : 1)
                          .ThenBy(g => g.transform.position.z).FirstOrDefault();
+    }
+
+    static bool OnScreen(Vector2 p)
+    {
+        return p.x >= 0 && p.y >= 0 && p.x < Screen.width && p.y < Screen.height;
     }
 
     static Vector2 ScreenOf(GameObject go)
@@ -177,6 +184,8 @@ public static class Host
         bool tappable = go.GetComponent<Collider2D>() != null && go.GetComponent<Collider2D>().enabled || go.GetComponent<Collider>() != null;
         var tm = go.GetComponent<TextMesh>();
         string text = tm != null && !string.IsNullOrEmpty(tm.text) ? " \"" + tm.text.Replace("\n", "\\n") + "\"" : "";
+        var sr = go.GetComponent<SpriteRenderer>();
+        if (sr != null && sr.sprite != null && sr.sprite.texture != null) text += " [picture " + sr.sprite.texture.width + "x" + sr.sprite.texture.height + "]";
         if (tappable || text.Length > 0)
         {
             var p = ScreenOf(go);

@@ -47,7 +47,7 @@ public static class Prefabs
         var background = Obj("Background", go.transform);
         Add<SpriteRenderer>(background);
         var content = Obj("ContentPanel", go.transform, 0, 0, -0.1f);
-        var buttons = Obj("ButtonsPanel", go.transform, 0, -2f, -0.2f);
+        var buttons = Obj("ButtonsPanel", content.transform, 0, -2f, -0.1f);
         Add<GUIMessageBox>(go, b =>
         {
             b.fullBackground = full.transform;

@@ -266,9 +266,6 @@ public class MostDownloadLevelsScene : MonoBehaviour
 
 			case ListType.Weekly:
 				RefreshListHelper(WeeklyListDate, WeeklyList, "weeklypuzzles", 0, 50, (DateTime newTime) => WeeklyListDate = DateTime.UtcNow);
-				// This stamps the date right away, before the download replies, so a failed weekly
-				// fetch still counts as fresh for the next three minutes.
-				WeeklyListDate = DateTime.UtcNow;
 				break;
 
 			case ListType.StaffPicks:
@@ -280,6 +277,8 @@ public class MostDownloadLevelsScene : MonoBehaviour
 				break;
 
 			default:
+				// No list to fetch (friends), so nothing is downloading.
+				_downloadingList = false;
 				break;
 		}
 	}

@@ -70,6 +70,7 @@ public class OnlineLevelButton : MonoBehaviour
             // button alone.
             playButton.value = saveButton.value = rateButton.value = shareButton.value = _currentDataContext;
             playButton.enabled = shareButton.enabled =  rateButton.enabled = saveButton.enabled = true;
+            StartCoroutine(LoadThumbnailCoro());
         }
         else // no data context, empty slot
         {

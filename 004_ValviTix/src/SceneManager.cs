@@ -1,3 +1,4 @@
+using FacebookCross.Facebook;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,18 @@ public static class SceneManager
 {
     public static void Initialize()
     {
+        // The game's social features go through the Facebook bridge.
+        if (!(BradaVik.Utility.Social is AndroiSocialBridge))
+        {
+            BradaVik.Utility.Social = new AndroiSocialBridge();
+        }
+
+        // The page that hosts the game answers Facebook calls through this helper object.
+        if (GameObject.Find(Facebook.helperGameObjectName) == null)
+        {
+            new GameObject(Facebook.helperGameObjectName, typeof(FacebookHelperMonobehaviour));
+        }
+
         // The message box that every scene's Back key and notices go through.
         if (MessageBoxManager.Instance == null)
         {

@@ -169,7 +169,7 @@ public class SwipePanel : GUIControl
 
 	void HandleOn_TouchStart(Gesture gesture)
 	{
-		TouchScreenPresent = false;
+		TouchScreenPresent = true;
 		touchStartOnSlider = false;
 
 		if (gesture.pickObject != null && GUISlider.Contains(gesture.pickObject.transform))

@@ -1,7 +1,8 @@
 // Stand-in for the Bitrave Azure Mobile Services client and the game's server behind it (neither
 // can be had here). The "server" runs in process: it keeps tables of players, device pairings,
 // apps, puzzles and likes, starting from its own data file (BitraveAzure.seed.json beside the
-// program) and saved in the data folder, and answers PuzzleBank's calls from those tables.
+// program, with its seed blobs in BitraveAzure.seed-blobs) and saved in the data folder, and
+// answers PuzzleBank's calls from those tables.
 // Each call answers its callback once, at once, with HttpStatusCode 0 for success or an HTTP code.
 using System;
 using System.Collections.Generic;
@@ -112,8 +113,10 @@ namespace Bitrave.Azure
             WWW.WebHandler = (u, post) =>
             {
                 if (!u.StartsWith(BlobUrl)) return null;
-                var file = Path.Combine(BlobDir, u.Substring(BlobUrl.Length).Replace('/', Path.DirectorySeparatorChar));
-                return File.Exists(file) ? File.ReadAllBytes(file) : null;
+                var name = u.Substring(BlobUrl.Length).Replace('/', Path.DirectorySeparatorChar);
+                var file = Path.Combine(BlobDir, name);
+                var seed = Path.Combine(AppContext.BaseDirectory, "BitraveAzure.seed-blobs", name);
+                return File.Exists(file) ? File.ReadAllBytes(file) : File.Exists(seed) ? File.ReadAllBytes(seed) : null;
             };
         }
 
