@@ -16,7 +16,6 @@ public static class Scenes
         Engine.RegisterScene("GameSetupScene", BoardScenes.GameSetup);
         Engine.RegisterScene("SeatMenu", BoardScenes.SeatMenu);
         Engine.RegisterScene("ModelViewer", BoardScenes.ModelViewer);
-        Engine.RegisterScene("Store", () => Plain<SceneBase>("Store"));
         Engine.RegisterScene("Settings", ControlScenes.Settings);
         Engine.RegisterScene("MoreApps", () => Plain<SceneBase>("MoreApps"));
         Engine.RegisterScene("MoreGames", () => Plain<SceneBase>("MoreGames"));
@@ -24,6 +23,7 @@ public static class Scenes
         Engine.RegisterScene("About", ControlScenes.About);
         Engine.RegisterScene("Leaderboard", ControlScenes.Leaderboard);
         OnlineScenes.Register();
+        StoreScenes.Register();
     }
 
     static void Loading()

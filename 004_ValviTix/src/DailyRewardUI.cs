@@ -16,6 +16,11 @@ public class DailyRewardUI : MonoBehaviour
 		Invoke("CheckForReward", delayBeforeFirstCheck);
 	}
 	
+	void OnDestroy()
+	{
+		DailyRewardManager.RewardsAvailable -= DailyRewardManager_RewardsAvailable;
+	}
+
 	void Update()
 	{
 		if (Test)

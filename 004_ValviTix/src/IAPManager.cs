@@ -33,16 +33,16 @@ public class IAPManager : MonoBehaviour
 
     private static IAPManager FindOrCreateInstance()
     {
-        // Only a newly created instance runs Initialize. One found in the scene is returned as it
-        // is.
+        // One found in the scene (where its inspector settings live) is initialised and kept like
+        // a new one.
         IAPManager instance = FindObjectOfType<IAPManager>();
         if (instance == null)
         {
             GameObject obj = new GameObject("_IAPManager");
             instance = obj.AddComponent<IAPManager>();
-            instance.Initialize();
-            DontDestroyOnLoad(obj);
         }
+        instance.Initialize();
+        DontDestroyOnLoad(instance.gameObject);
         return instance;
     }
 

@@ -45,8 +45,7 @@ public class StoreScene : SceneBase {
         {
             if ( iapButton.productId == "watchad" )
             {
-                // Guards against repeat taps; nothing in this method resets the flag, only the end
-                // of VideoAdHandler does.
+                // Guards against repeat taps until the box is closed.
                 if ( ! isWatchAddButtonClicked )
                 {
                     isWatchAddButtonClicked = true;
@@ -56,7 +55,8 @@ public class StoreScene : SceneBase {
                     iTween.FadeTo( button.gameObject, 0.3f, 0.5f );
 
                     MessageBoxManager.ShowMessageBox("No ad available.",
-                           "Sorry, video ad is not available at the moment.", string.Empty, string.Empty, CFHMessageBoxButtons.Close);
+                           "Sorry, video ad is not available at the moment.", string.Empty, string.Empty, CFHMessageBoxButtons.Close,
+                           (b, r) => { isWatchAddButtonClicked = false; iTween.FadeTo( button.gameObject, 1.0f, 0.5f ); });
                 }
             }
             else if ( iapButton.isReviewAppButton )

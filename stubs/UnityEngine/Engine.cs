@@ -43,6 +43,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab and static engine state: a fresh start.</summary>
         public static void Reset()
         {
+            // Everything left goes as on quitting, so its OnDestroy runs.
+            foreach (var go in world.Where(g => !g.destroyed && g.transform.parent == null).ToList()) DestroyNow(go);
             world.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
             awoken.Clear(); started.Clear(); enabledCalled.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             scenes.Clear(); pendingLoads.Clear(); loadAfterFrame.Clear(); Errors.Clear();
