@@ -55,6 +55,7 @@ public static class ControlScenes
         var clear = Button("Clear", go.transform, 2.4f, 0, "x", "OnClearTextBoxButtonClicked");
         clear.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
         clear.transform.localPosition = new Vector3(2.4f, 0, -0.1f);
+        clear.acceptFocus = false;
         clear.gameObject.SetActive(false);
         return Add<GUITextBox>(go, t =>
         {
@@ -163,7 +164,7 @@ public static class ControlScenes
     /// <summary>The on-screen keyboard: its keys send their names to GUIInputManager.KeyPressed.</summary>
     public static GameObject KeyboardPrefab()
     {
-        var go = Obj("Keyboard", null, 0, -4f, -3f);
+        var go = Obj("Keyboard", null, 0, -5.2f, -3f);
         var keys = "qwertyuiop".Select(c => c.ToString()).Concat(new[] { "del", "ok" }).ToArray();
         for (int i = 0; i < keys.Length; i++)
         {

@@ -91,7 +91,7 @@ public static class OnlineScenes
     public static SwipePanel Panel(Transform parent, float y)
     {
         var panel = Obj("Panel", parent, 0, y);
-        var swipe = Add<SwipePanel>(panel, p => { p.itemOffsets = new[] { 0f, 6f, 12f }; p.itemOpacities = new[] { 1f, 0.5f, 0f }; p.saveLastFocusedItemIndex = true; });
+        var swipe = Add<SwipePanel>(panel, p => { p.itemOffsets = new[] { 0f, 3.5f, 7f }; p.itemOpacities = new[] { 1f, 0.5f, 0f }; p.saveLastFocusedItemIndex = true; });
         var dot = Engine.BuildPrefab(() => { var d = Obj("Dot"); Text("Mark", d.transform, 0, 0, "o"); return d; });
         var focused = Engine.BuildPrefab(() => { var d = Obj("FocusedDot"); Text("Mark", d.transform, 0, 0, "*"); return d; });
         Add<SwipePanelIndexIndicator>(Obj("Dots", parent, 0, y - 4f), d => { d.swipePanel = swipe; d.itemNormalPrefab = dot; d.itemFocusedPrefab = focused; d.itemSpacing = new Vector2(0.5f, 0); });

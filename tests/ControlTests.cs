@@ -137,4 +137,52 @@ public class ControlTests
             Assert.False(go.activeSelf);
         }
     }
+
+    [Fact]
+    public void ATextBoxTakesTypingAndTheKeyboardUpToItsLengthAndClears()
+    {
+        using (var s = new Session())
+        {
+            var output = s.Run("tap Settings", "tap Account/Passcode", "type \\b\\b\\b\\b\\b\\b\\b\\babcdefghijklmnopqrs", "tap q", "tap w", "show",
+                               "tap Account/Passcode/Clear", "tap w", "tap ok", "show");
+            var typed = Session.After(output, "show");
+            Assert.Contains("Passcode [abcdefghijklmnopqrsq<color=black>I</color>]", typed);
+            Assert.Contains("  ok [ok]", typed);
+            var cleared = Session.After(output, "show", 2);
+            Assert.Contains("Passcode [w]", cleared);
+            Assert.DoesNotContain("ok [ok]", cleared);
+        }
+    }
+
+    [Fact]
+    public void ASwipeMovesTheFocusATapFocusesAndTheDotsFollow()
+    {
+        using (var s = new Session())
+        {
+            var output = s.Run("load PackMenu", "tap MostDownloads", "wait 1", "drag 400,300 -200 0", "wait 1", "show", "tap 440,400", "wait 1", "show");
+            var swiped = Session.After(output, "show");
+            Assert.Contains("Rank \"# 2\" @240,572", swiped);
+            Assert.Contains("Mark \"*\" @240,185", swiped);
+            var tapped = Session.After(output, "show", 2);
+            Assert.Contains("Rank \"# 3\" @240,572", tapped);
+            Assert.Contains("Mark \"*\" @271,185", tapped);
+            Assert.Contains("Rank \"# 3\" @240,572", s.Run("load PackMenu", "tap MostDownloads", "wait 1", "show"));
+        }
+    }
+
+    [Fact]
+    public void AMessageBoxClosesWithCancelOnBackOrABackgroundTapAndTakesBackFirst()
+    {
+        using (var s = new Session())
+        {
+            // Signing in with the new player's own tag registers it and says hi in a box.
+            var output = s.Run("tap Settings", "tap SignIn", "wait 1", "key escape", "show", "tap Delete", "wait 1", "tap 240,700", "show");
+            var afterBack = Session.After(output, "show");
+            Assert.StartsWith("> show\nscene: Settings", afterBack);
+            Assert.DoesNotContain("message box", afterBack);
+            Assert.Contains("Delete [Delete]", afterBack);
+            Assert.DoesNotContain("message box", Session.After(output, "show", 2));
+            Assert.DoesNotContain("Player info deleted", output);
+        }
+    }
 }
