@@ -173,6 +173,8 @@ public static class Host
     {
         Engine.Output("scene: " + Application.loadedLevelName);
         foreach (var go in Active().Where(g => g.transform.parent == null).ToList()) ShowTree(go, 1);
+        foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.loop))
+            Engine.Output(string.Format(CultureInfo.InvariantCulture, "music: {0} at volume {1:0.00}", a.clip.name, a.volume));
         var box = MessageBoxOpen();
         if (box != null) Engine.Output("message box: " + box);
         foreach (var d in GUI.LastFrame ?? new List<GUIDrawn>()) Engine.Output("gui " + d);

@@ -17,13 +17,12 @@ public static class Scenes
         Engine.RegisterScene("SeatMenu", BoardScenes.SeatMenu);
         Engine.RegisterScene("ModelViewer", BoardScenes.ModelViewer);
         Engine.RegisterScene("Settings", ControlScenes.Settings);
-        Engine.RegisterScene("MoreApps", () => Plain<SceneBase>("MoreApps"));
-        Engine.RegisterScene("MoreGames", () => Plain<SceneBase>("MoreGames"));
         Engine.RegisterScene("Tutorial", ControlScenes.Tutorial);
         Engine.RegisterScene("About", ControlScenes.About);
         Engine.RegisterScene("Leaderboard", ControlScenes.Leaderboard);
         OnlineScenes.Register();
         StoreScenes.Register();
+        AppScenes.Register();
     }
 
     static void Loading()

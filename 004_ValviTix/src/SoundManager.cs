@@ -124,19 +124,19 @@ public class SoundManager : MonoBehaviour {
     }
 	
     /// <summary>
-    /// Music is switched off while the app is in the background and on again only if it was on
-    /// before, which also writes the setting back to PlayerPrefs.
+    /// Music pauses while the app is in the background and resumes when it comes back, if it is
+    /// switched on; the setting itself is left as it is.
     /// </summary>
     public void OnApplicationPause(bool pauseState) {
         if (pauseState) {
-            SoundManager.TurnMusicOff();
+            SoundManager.PauseMusic();
         } else if (IsMusicOn) {
-            SoundManager.TurnMusicOn();
+            SoundManager.ResumeMusic();
         }
     }
 	
     public static void PlaySoundFx(AudioSource targetAudio, string soundName) {
-        PlaySoundFx(targetAudio, soundName, SoundManager.SoundVolume);
+        PlaySoundFx(targetAudio, soundName, 1f);
     }
 
     public static void PlaySoundFx(AudioSource targetAudio, string soundName, float volume) {
@@ -152,9 +152,7 @@ public class SoundManager : MonoBehaviour {
             if (targetAudio == null) {
                 targetAudio = Instance.GetAvailableSoundFXAudioSource();
             }
-            // The requested volume is scaled by the saved effect volume, so the two-argument
-            // overload, which passes SoundVolume itself, ends up at SoundVolume squared: 0.5 gives
-            // 0.25.
+            // The requested volume is scaled by the saved effect volume.
             targetAudio.volume = volume * SoundManager.SoundVolume;
             targetAudio.clip = audioClip;
             targetAudio.Play();
@@ -170,12 +168,11 @@ public class SoundManager : MonoBehaviour {
     }
 
     public static void PlayMusic(AudioSource targetAudio, string soundName) {
-        PlayMusic(targetAudio, soundName, SoundManager.MusicVolume);
+        PlayMusic(targetAudio, soundName, 1f);
     }
 
     /// <summary>
-    /// The volume argument is not passed on: every path below plays at MusicVolume, so it becomes
-    /// the scale factor stored in CurrentMusicVolumeScale.
+    /// The volume scales the saved music volume; it is kept in CurrentMusicVolumeScale.
     /// </summary>
     public static void PlayMusic(AudioSource targetAudio, string soundName, float volume) {
         
@@ -197,7 +194,7 @@ public class SoundManager : MonoBehaviour {
                                 ph.AlwaysPauseSystemBackgroundMusic = preference;
 								PauseSystemBackgroundMusic = preference;
                                 ph.PauseSystemBackgroundMusic();
-                                PlayMusicHelper(targetAudio, soundName, SoundManager.MusicVolume);
+                                PlayMusicHelper(targetAudio, soundName, volume);
                             } else {
                                 bool preference = false;
                                 ph.AlwaysPauseSystemBackgroundMusic = preference;
@@ -214,17 +211,17 @@ public class SoundManager : MonoBehaviour {
                 // Already made music preference
                 if (PauseSystemBackgroundMusic) {
                     ph.PauseSystemBackgroundMusic();
-                    PlayMusicHelper(targetAudio, soundName, SoundManager.MusicVolume);
+                    PlayMusicHelper(targetAudio, soundName, volume);
                 } else {
                     // Do nothing, user wants to play their own background music
                 }
             } else {
                 // No background music from system, so we don't need to handle any special preference
-                PlayMusicHelper(targetAudio, soundName, SoundManager.MusicVolume);
+                PlayMusicHelper(targetAudio, soundName, volume);
             }
         } else {
             // No Platform Helper, so we don't need to handle any special preference
-            PlayMusicHelper(targetAudio, soundName, SoundManager.MusicVolume);
+            PlayMusicHelper(targetAudio, soundName, volume);
         }
     }
     
