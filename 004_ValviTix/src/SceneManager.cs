@@ -21,11 +21,5 @@ public static class SceneManager
         {
             new GameObject(Facebook.helperGameObjectName, typeof(FacebookHelperMonobehaviour));
         }
-
-        // The message box that every scene's Back key and notices go through.
-        if (MessageBoxManager.Instance == null)
-        {
-            Debug.LogWarning("SceneManager: no message box manager");
-        }
     }
 }
