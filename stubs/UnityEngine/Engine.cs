@@ -310,15 +310,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
-        internal static void BroadcastMessage(GameObject go, string name, object value, bool hasArg, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var g in SelfAndDescendants(go))
-                if (g.activeInHierarchy && SendTo(g, name, value, hasArg)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-        }
-
         /// <summary>Sends a message to every active behaviour in the world (OnApplicationPause, OnLevelWasLoaded...).</summary>
         public static void SendToAll(string name, object value = null, bool hasArg = false)
         {
@@ -419,10 +410,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
             invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
         }
 
         static void RunInvokes()

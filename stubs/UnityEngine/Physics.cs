@@ -9,45 +9,22 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string name) { return name == "UI" ? 5 : (name == "Default" ? 0 : -1); }
-        public static string LayerToName(int layer) { return layer == 5 ? "UI" : (layer == 0 ? "Default" : ""); }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
         internal virtual bool ContainsPoint(Vector2 p) { return false; }
-        public bool OverlapPoint(Vector2 p) { return ContainsPoint(p); }
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
-        public Vector2 center { get { return offset; } set { offset = value; } }
+        public Vector2 size = new Vector2(1, 1);
         internal override bool ContainsPoint(Vector2 p)
         {
             Vector3 local = transform.InverseTransformPoint(new Vector3(p.x, p.y, transform.position.z));
             return local.x >= offset.x - size.x / 2f && local.x <= offset.x + size.x / 2f && local.y >= offset.y - size.y / 2f && local.y <= offset.y + size.y / 2f;
         }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override bool ContainsPoint(Vector2 p)
-        {
-            Vector3 local = transform.InverseTransformPoint(new Vector3(p.x, p.y, transform.position.z));
-            return ((Vector2)local - offset).magnitude <= radius;
-        }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public bool isKinematic;
-        public float gravityScale = 1f;
     }
 
     public struct RaycastHit2D
@@ -84,7 +61,6 @@ namespace UnityEngine
             return new RaycastHit2D();
         }
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return Under(point, layerMask).FirstOrDefault(); }
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) { return Under(point, layerMask); }
 
         /// <summary>The object whose collider (2D, or 3D box) is front-most under a screen point, seen from the main camera.</summary>
         public static GameObject PickObject(Vector3 screenPoint)
@@ -103,7 +79,6 @@ namespace UnityEngine
     {
         internal bool enabledValue = true;
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-        public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class BoxCollider : Collider
@@ -111,15 +86,6 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero, size = Vector3.one;
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), transform.lossyScale * radius * 2f); } }
-    }
-    public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; }
-    public class MeshCollider : Collider { }
-
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }

@@ -11,20 +11,14 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        internal static void Reset() { time = 0; deltaTime = 0; unscaledDeltaTime = 0; realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += dt;
         }
     }
 
@@ -46,8 +40,6 @@ namespace UnityEngine
         public TouchPhase phase;
     }
     public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     /// <summary>Input as the start sets it: one pointer (mouse button 0), keys held or pressed, typed text.</summary>
     public static class Input
@@ -70,11 +62,6 @@ namespace UnityEngine
             }
         }
         public static int touchCount { get { return touches.Length; } }
-        public static bool multiTouchEnabled = false;
-        public static bool anyKeyDown { get { return down.Count > 0 || buttonDown; } }
-        public static bool anyKey { get { return held.Count > 0 || buttonHeld; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
         /// <summary>The object a typed tap names; the engine sends its mouse messages to it.</summary>
         public static GameObject forcedTarget { get; private set; }
 
@@ -113,16 +100,13 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(string key) { return down.Any(k => k.ToString().Equals(key, StringComparison.OrdinalIgnoreCase) || KeyName(k) == key); }
-        public static bool GetKeyUp(string key) { return up.Any(k => k.ToString().Equals(key, StringComparison.OrdinalIgnoreCase) || KeyName(k) == key); }
         public static bool GetKey(string key) { return held.Any(k => k.ToString().Equals(key, StringComparison.OrdinalIgnoreCase) || KeyName(k) == key); }
         static string KeyName(KeyCode k) { return k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 ? ((int)k - 48).ToString() : k.ToString().ToLowerInvariant(); }
         public static bool GetMouseButtonDown(int b) { return b == 0 && buttonDown; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && buttonUp; }
         public static bool GetMouseButton(int b) { return b == 0 && buttonHeld; }
-        public static bool GetButtonDown(string name) { return name == "Fire1" && buttonDown; }
         /// <summary>"Mouse X"/"Mouse Y": the pointer's move this frame, at the default sensitivity of 0.1 per pixel.</summary>
         public static float GetAxis(string name)
         {
@@ -130,7 +114,6 @@ namespace UnityEngine
             if (name == "Mouse Y") return (mousePosition.y - lastPointer.y) * 0.1f;
             return 0f;
         }
-        public static Touch GetTouch(int i) { return touches[i]; }
     }
 
     public enum RuntimePlatform
@@ -140,7 +123,6 @@ namespace UnityEngine
         WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21, BlackBerryPlayer = 22, TizenPlayer = 23,
         PSP2 = 24, PS4 = 25, PSMPlayer = 26, XboxOne = 27, SamsungTVPlayer = 28
     }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -149,26 +131,11 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         static int frameRate = -1;
         public static int targetFrameRate { get { return frameRate; } set { frameRate = value; Engine.Output("[app] target frame rate " + value); } }
-        public static bool runInBackground;
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
         public static int loadedLevel { get { return loadedLevelValue; } }
-        public static int levelCount { get { return Engine.SceneCount; } }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.WP8Player; } }
-        public static bool isLoadingLevel { get { return false; } }
-        public static bool isWebPlayer { get { return false; } }
         public static string version = "1.0";
-        public static string bundleIdentifier = "com.example.game";
-        public static string productName = "Game";
-        public static string companyName = "";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The program's data folder; the start may point it elsewhere (the GAME_DATA_DIR variable).</summary>
         public static string persistentDataPath = DefaultDataPath();
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "game-cache"); } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         /// <summary>What Application.ExternalCall reaches: the page that hosts the game (a stand-in the start hands in).</summary>
         public static Action<string, object[]> ExternalCallHandler;
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -192,27 +159,14 @@ namespace UnityEngine
             if (ExternalCallHandler != null) ExternalCallHandler(functionName, args);
             else Debug.LogWarning("ExternalCall " + functionName + ": no page hosts this game");
         }
-        public static void ExternalEval(string script) { ExternalCall("eval", script); }
-        public static void CaptureScreenshot(string fileName) { Engine.Output("[screenshot] " + fileName); }
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static void RegisterLogCallback(LogCallback handler) { Debug.logCallback = handler; }
     }
 
-    public enum SystemLanguage { English = 10, Unknown = 42 }
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Screen
     {
         public static int width = 480;
         public static int height = 800;
-        public static float dpi = 160f;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-        public static int sleepTimeout;
-        public static bool fullScreen = true;
-        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class SystemInfo
     {
@@ -226,42 +180,29 @@ namespace UnityEngine
             }
         }
         public static string deviceModel { get { return "Host " + Environment.OSVersion.Platform; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 1024; } }
-        public static bool supportsVibration { get { return false; } }
     }
 
     public static class Debug
     {
-        internal static Application.LogCallback logCallback;
-        static void Write(string tag, object message, LogType type)
+        static void Write(string tag, object message, bool error)
         {
             string text = message == null ? "Null" : message.ToString();
             Engine.Output("[" + tag + "] " + text);
-            if (type == LogType.Error || type == LogType.Exception) Engine.Errors.Add(text);
-            if (logCallback != null) logCallback(text, "", type);
+            if (error) Engine.Errors.Add(text);
         }
-        public static void Log(object message) { Write("log", message, LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Write("warning", message, LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogError(object message) { Write("error", message, LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
+        public static void Log(object message) { Write("log", message, false); }
+        public static void LogWarning(object message) { Write("warning", message, false); }
+        public static void LogError(object message) { Write("error", message, true); }
         public static void LogException(Exception ex)
         {
             // The exception and the frame it came from, as the console shows them.
             var at = (ex.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
-            Write("exception", ex.GetType().Name + ": " + ex.Message + " " + at, LogType.Exception);
+            Write("exception", ex.GetType().Name + ": " + ex.Message + " " + at, true);
         }
-        public static void LogException(Exception ex, Object context) { LogException(ex); }
         public static void Break() { Engine.Output("[break] Debug.Break"); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static bool isDebugBuild { get { return true; } }
     }
 
     /// <summary>Kept in a file (playerprefs.txt) in the program's data folder, so a second start sees them.</summary>
