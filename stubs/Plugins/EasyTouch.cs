@@ -4,13 +4,9 @@ using UnityEngine;
 
 public class Gesture
 {
-    public int fingerIndex;
-    public int touchCount = 1;
     public Vector2 startPosition, position, deltaPosition;
-    public float actionTime, deltaTime;
     public EasyTouch.SwipeType swipe;
     public float swipeLength;
-    public Vector2 swipeVector;
     /// <summary>The front-most 2D collider under the touch's start, kept for all its later events.</summary>
     public GameObject pickObject;
     public Camera pickCamera;
@@ -20,7 +16,6 @@ public class Gesture
         var cam = pickCamera ?? Camera.main;
         return cam.ScreenToWorldPoint(new Vector3(position.x, position.y, worldZ ? z - cam.transform.position.z : z));
     }
-    public Vector3 GetTouchToWordlPoint(float z, bool worldZ) { return GetTouchToWordlPointUsingPickCamera(z, worldZ); }
 }
 
 public class EasyTouch : MonoBehaviour
@@ -50,12 +45,10 @@ public class EasyTouch : MonoBehaviour
     public float swipeTolerance = 0.85f;
     /// <summary>Pixels the pointer must move before a drag or swipe starts.</summary>
     public float moveTolerance = 5f;
-    public bool enable2D = true, autoSelect = true;
 
     bool touching, moving;
     Gesture current;
     Vector2 lastPosition;
-    float startTime;
 
     void Awake() { instance = this; }
     void OnDestroy() { if (instance == this) instance = null; }
@@ -65,7 +58,7 @@ public class EasyTouch : MonoBehaviour
         Vector2 pos = Input.mousePosition;
         if (Input.GetMouseButtonDown(0) && !touching)
         {
-            touching = true; moving = false; startTime = Time.time; lastPosition = pos;
+            touching = true; moving = false; lastPosition = pos;
             current = new Gesture { startPosition = pos, position = pos, pickCamera = Camera.main, pickObject = Pick(pos) };
             Raise(On_TouchStart);
         }
@@ -73,8 +66,6 @@ public class EasyTouch : MonoBehaviour
         var g = current;
         g.deltaPosition = pos - lastPosition;
         g.position = pos;
-        g.actionTime = Time.time - startTime;
-        g.deltaTime = Time.deltaTime;
         lastPosition = pos;
         SetSwipe(g);
         if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
@@ -100,9 +91,9 @@ public class EasyTouch : MonoBehaviour
 
     void SetSwipe(Gesture g)
     {
-        g.swipeVector = g.position - g.startPosition;
-        g.swipeLength = g.swipeVector.magnitude;
-        var n = g.swipeVector.normalized;
+        var v = g.position - g.startPosition;
+        g.swipeLength = v.magnitude;
+        var n = v.normalized;
         g.swipe = g.swipeLength == 0 ? SwipeType.None
             : Vector2.Dot(n, Vector2.right) >= swipeTolerance ? SwipeType.Right
             : Vector2.Dot(n, -Vector2.right) >= swipeTolerance ? SwipeType.Left

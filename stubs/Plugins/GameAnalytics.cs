@@ -22,7 +22,6 @@ public static class GA
 public class GA_Design
 {
     public void NewEvent(string eventName) { GA.Record("design " + eventName); }
-    public void NewEvent(string eventName, float value) { GA.Record("design " + eventName + " " + value); }
 }
 
 public class GA_Error
@@ -35,5 +34,4 @@ public class GA_Error
 public static class GA_MiniJSON
 {
     public static string JsonEncode(object json) { return Newtonsoft.Json.JsonConvert.SerializeObject(json); }
-    public static object JsonDecode(string json) { return Newtonsoft.Json.JsonConvert.DeserializeObject(json); }
 }

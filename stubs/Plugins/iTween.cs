@@ -37,10 +37,6 @@ public class iTween : MonoBehaviour
         h["alpha"] = current;
         Launch(target, "fade", h);
     }
-    public static void Stop(GameObject target)
-    {
-        foreach (var t in target.GetComponents<iTween>()) Destroy(t);
-    }
 
     static float Float(Hashtable h, string key, float def) { return h.ContainsKey(key) ? System.Convert.ToSingle(h[key]) : def; }
 
