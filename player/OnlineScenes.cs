@@ -29,6 +29,8 @@ public static class OnlineScenes
             settings.FacebookAppPermissions = "public_profile,publish_actions";
             return settings;
         });
+        // The screen capture tool: the cameras it renders are set by whoever captures; it has none of its own.
+        Engine.RegisterPrefab("ScreenshotTool", () => Add<ScreenshotTool>(Obj("ScreenshotTool"), t => { t.camerasToShow = new Camera[0]; t.camerasToHide = new Camera[0]; }).gameObject);
         ControlScenes.AccountPanel = AccountPanel;
         Engine.RegisterScene("PuzzleBankAdmin", Admin);
         Engine.RegisterScene("PackMenu", PackMenu);
@@ -129,6 +131,8 @@ public static class OnlineScenes
         var field = Add<InputField>(Obj("Message", panel.transform, 0, 1f));
         var facebook = Button<FacebookButton>("Facebook", panel.transform, -1.7f, -0.5f, "Facebook", "OnFacebookButtonClicked");
         var twitter = Button<TwitterButton>("Twitter", panel.transform, 1.7f, -0.5f, "Twitter", "OnTwitterButtonClicked");
+        twitter.postScreenShot = true;
+        twitter.screenShotRoot = thumb;
         var sharePanel = Add<ShareLevelPanel>(panel, p => { p.textBox = field; p.facebookButton = facebook; p.twitterButton = twitter; p.thumbnail = thumb.transform; });
         Button("Email", panel.transform, -1.7f, -1.7f, "E-mail", "OnEmailButtonClicked");
         var nfc = Button("NFC", panel.transform, 1.7f, -1.7f, "NFC", "OnNFCButtonClicked");

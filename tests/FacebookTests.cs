@@ -130,7 +130,7 @@ public class FacebookTests
             Assert.Contains("NFC [NFC] (alpha 0.50)", share);
             Assert.Contains("message box: Cannot share to Facebook | You're not connected to Facebook.", Session.After(output, "show", 2));
             Assert.Contains("[twitter] signed in", output);
-            Assert.Contains("[twitter] posted: Hey, check out this cool #SkateQuest puzzle at\nhttp://levels.example/level=1", output);
+            Assert.Matches("\\[twitter\\] posted with a \\d+-byte image: Hey, check out this cool #SkateQuest puzzle at\nhttp://levels.example/level=1", output);
             Assert.Contains("[mail] to:  | subject: Check out my #SkateQuest custom level", output);
             Assert.DoesNotContain("NFCPanel", Session.After(output, "show", 3));
             Assert.Contains("[page] HttpPost https://graph.facebook.com/me/photos?message=Hey", connected);
@@ -147,7 +147,6 @@ public class FacebookTests
             var saved = System.IO.Path.Combine(Application.persistentDataPath, "small.png");
             Thumbnail shot = null;
             bool? savedOk = null;
-            ScreenshotTool.SharedInstance.camerasToShow = new[] { Camera.main };
             ScreenshotTool.SharedInstance.CaptureAsync(file, false, true, (ok, t) => shot = t);
             g.Run("run 2");
             Assert.Equal(Screen.width / 2, shot.Width);
