@@ -38,7 +38,8 @@ public static class Prefabs
 
     static GameObject MessageBoxPrefab()
     {
-        var go = Obj("GUIMessageBox");
+        // In front of everything a scene holds.
+        var go = Obj("GUIMessageBox", null, 0, 0, -5);
         var full = Button("FullBackground", go.transform, 0, 0, null, "OnFullBackgroundClicked");
         full.GetComponent<BoxCollider2D>().size = new Vector2(20, 20);
         full.showAnimation = false;

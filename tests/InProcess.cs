@@ -37,6 +37,8 @@ public sealed class InProcess : IDisposable
 
     public void Dispose()
     {
+        // The scene goes while this data folder is still the game's, so what it saves on the way stays here.
+        Engine.Reset();
         try { if (Directory.Exists(dir)) Directory.Delete(dir, true); } catch (IOException) { }
     }
 }

@@ -15,6 +15,8 @@ public sealed class Session : IDisposable
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     /// <summary>The dice's seed (GAME_RANDOM_SEED), so a game can be replayed.</summary>
     public int Seed = 1;
+    /// <summary>Whether the phone plays its own music (GAME_SYSTEM_MUSIC).</summary>
+    public bool SystemMusic;
     /// <summary>Until the player registers, each start shows the profile pane over the main menu; the player answers Later.</summary>
     public bool AnswerProfileLater = true;
 
@@ -29,6 +31,7 @@ public sealed class Session : IDisposable
         };
         psi.Environment["GAME_DATA_DIR"] = DataDir;
         psi.Environment["GAME_RANDOM_SEED"] = Seed.ToString();
+        psi.Environment["GAME_SYSTEM_MUSIC"] = SystemMusic ? "1" : "0";
         using (var p = Process.Start(psi))
         {
             if (AnswerProfileLater) p.StandardInput.WriteLine("tap Later");

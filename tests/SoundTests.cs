@@ -33,19 +33,15 @@ public class SoundTests
     [Fact]
     public void WhenTheHostPlaysItsOwnMusicThePlayerIsAskedOnce()
     {
-        using (var g = new InProcess())
+        using (var s = new Session { SystemMusic = true, AnswerProfileLater = false })
         {
-            Host.Platform.SystemMusicPlaying = true;
-            g.Run("tap Help");
-            g.Run("wait 1");
-            Assert.StartsWith("Background Music Settings", Host.MessageBoxOpen());
-            var yes = g.Run("tap Yes") + g.Run("wait 1.5");
-            Assert.Contains("[host] system music paused", yes);
-            Assert.Contains("music: SceneCommon", g.Run("show"));
-            Host.Platform.SystemMusicPlaying = true;
-            g.Run("key escape");
-            g.Run("wait 1");
-            Assert.Null(Host.MessageBoxOpen());
+            var output = s.Run("wait 1", "show", "tap Yes", "wait 1.5", "show", "tap Later", "tap Help", "wait 1.5", "show");
+            Assert.Contains("message box: Background Music Settings", Session.After(output, "show"));
+            Assert.Contains("[host] system music paused", Session.After(output, "tap Yes"));
+            Assert.Contains("music: SceneCommon", Session.After(output, "show", 2));
+            var next = Session.After(output, "show", 3);
+            Assert.DoesNotContain("message box", next);
+            Assert.Contains("music: SceneCommon", next);
         }
     }
 

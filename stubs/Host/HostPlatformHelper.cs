@@ -9,8 +9,8 @@ using UnityEngine;
 
 public class HostPlatformHelper : IPlatformHelper
 {
-    /// <summary>Whether the phone's own music player is playing (the host's state; a test may set it).</summary>
-    public bool SystemMusicPlaying;
+    /// <summary>Whether the phone's own music player is playing: the host's state, set with GAME_SYSTEM_MUSIC=1.</summary>
+    public bool SystemMusicPlaying = System.Environment.GetEnvironmentVariable("GAME_SYSTEM_MUSIC") == "1";
 
     static string SettingsPath { get { return Path.Combine(Application.persistentDataPath, "host-settings.json"); } }
 
