@@ -54,13 +54,11 @@ public static class BoardScenes
 
     public static void Board()
     {
-        var camGo = Obj("Main Camera", null, 0, 50, 0);
-        camGo.tag = "MainCamera";
-        camGo.transform.rotation = Quaternion.Euler(90, 0, 0);
-        Add<Camera>(camGo, c => { c.orthographic = true; c.orthographicSize = 56f; });
-        Add<GUIInputManager>(camGo);
-        Add<EasyTouch>(Obj("EasyTouch"));
-        Object.Instantiate(Resources.Load("SoundManager")).name = "SoundManager";
+        // The board's camera looks down on the XZ plane.
+        var cam = Common();
+        cam.orthographicSize = 56f;
+        cam.transform.position = new Vector3(0, 50, 0);
+        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 
         var board = Obj("Board");
         for (int n = 1; n <= 56; n++)

@@ -22,13 +22,9 @@ namespace Bitrave.Azure
 
     public class AzureMobileServices
     {
-        readonly string url;
-        readonly string appKey;
-
+        /// <summary>The in-process server answers whatever end point and key the caller names.</summary>
         public AzureMobileServices(string url, string appKey)
         {
-            this.url = url;
-            this.appKey = appKey;
             PuzzleServer.HookWeb();
         }
 

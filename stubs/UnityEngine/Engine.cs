@@ -30,8 +30,6 @@ namespace UnityEngine
 
         /// <summary>Printed lines go here; the start sets it to Console.WriteLine.</summary>
         public static Action<string> Output = s => Console.WriteLine(s);
-        /// <summary>Every error and exception logged, so a test can see that a job ran cleanly.</summary>
-        public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
 
         class InvokeEntry { public MonoBehaviour target; public string method; public float time; public float repeat; }
@@ -47,13 +45,12 @@ namespace UnityEngine
             foreach (var go in world.Where(g => !g.destroyed && g.transform.parent == null).ToList()) DestroyNow(go);
             world.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
             awoken.Clear(); started.Clear(); enabledCalled.Clear(); prefabBuilders.Clear(); prefabs.Clear();
-            scenes.Clear(); pendingLoads.Clear(); loadAfterFrame.Clear(); Errors.Clear();
+            scenes.Clear(); pendingLoads.Clear(); loadAfterFrame.Clear();
             prefabDepth = 0; deferDepth = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); GUI.Reset(); Application.Reset(); PlayerPrefs.Reload();
         }
 
         public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-        public static IEnumerable<string> SceneNames { get { return scenes.Select(s => s.Key); } }
         /// <summary>A prefab (GameObject) or asset (ScriptableObject, TextAsset...) that Resources.Load returns by name; built on first use, outside the world.</summary>
         public static void RegisterPrefab(string name, Func<Object> build) { prefabBuilders[name] = build; prefabs.Remove(name); }
 
@@ -551,7 +548,6 @@ namespace UnityEngine
                 if (string.Equals(scenes[i].Key, name, StringComparison.OrdinalIgnoreCase)) return i;
             return -1;
         }
-        internal static int SceneCount { get { return scenes.Count; } }
 
         /// <summary>A load happens at the end of the frame; an asynchronous one at the end of the next.</summary>
         internal static AsyncOperation QueueLoad(int index, string requested, bool async = false)

@@ -185,20 +185,18 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(string tag, object message, bool error)
+        static void Write(string tag, object message)
         {
-            string text = message == null ? "Null" : message.ToString();
-            Engine.Output("[" + tag + "] " + text);
-            if (error) Engine.Errors.Add(text);
+            Engine.Output("[" + tag + "] " + (message == null ? "Null" : message.ToString()));
         }
-        public static void Log(object message) { Write("log", message, false); }
-        public static void LogWarning(object message) { Write("warning", message, false); }
-        public static void LogError(object message) { Write("error", message, true); }
+        public static void Log(object message) { Write("log", message); }
+        public static void LogWarning(object message) { Write("warning", message); }
+        public static void LogError(object message) { Write("error", message); }
         public static void LogException(Exception ex)
         {
             // The exception and the frame it came from, as the console shows them.
             var at = (ex.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
-            Write("exception", ex.GetType().Name + ": " + ex.Message + " " + at, true);
+            Write("exception", ex.GetType().Name + ": " + ex.Message + " " + at);
         }
         public static void Break() { Engine.Output("[break] Debug.Break"); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
