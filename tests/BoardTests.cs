@@ -23,6 +23,17 @@ public class BoardTests
     }
 
     [Fact]
+    public void BackFromTheSeatSetupEndsIt()
+    {
+        using (var s = new Session())
+        {
+            var output = s.Run("tap Play", "key escape", "show", "tap Play", Ok, "wait 1", "key escape");
+            Assert.DoesNotContain("gui ", Session.After(output, "show"));
+            Assert.Single(Regex.Matches(Session.After(output, "key escape", 2), "loaded MainMenu"));
+        }
+    }
+
+    [Fact]
     public void AHumanThrowsASixBringsATokenOutThrowsAgainAndMoves()
     {
         using (var s = new Session { Seed = 4 })

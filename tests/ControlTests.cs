@@ -84,13 +84,15 @@ public class ControlTests
     }
 
     [Fact]
-    public void BackOnTheMainMenuLeavesTheApp()
+    public void BackOnTheMainMenuClosesAnOpenBoxFirstThenLeavesTheApp()
     {
-        using (var s = new Session())
+        using (var s = new Session { SystemMusic = true, AnswerProfileLater = false })
         {
-            var output = s.Run("key escape", "show");
-            Assert.Contains("[app] quit", Session.After(output, "key escape"));
-            Assert.DoesNotContain("> show", output);
+            var output = s.Run("key escape", "show", "key escape", "show");
+            Assert.DoesNotContain("[app] quit", Session.After(output, "key escape"));
+            Assert.DoesNotContain("message box", Session.After(output, "show"));
+            Assert.Contains("[app] quit", Session.After(output, "key escape", 2));
+            Assert.DoesNotContain("> show", Session.After(output, "key escape", 2));
         }
     }
 

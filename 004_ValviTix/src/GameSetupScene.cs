@@ -92,6 +92,12 @@ public class GameSetupScene : SceneBase {
 		Resources.UnloadUnusedAssets();
 	}
 	
+	protected override bool OnNavigatingFrom(object param) {
+		// the setup survives scene loads, so leaving it by Back ends it here
+		Destroy(gameObject);
+		return base.OnNavigatingFrom(param);
+	}
+	
 	void OnGUI() {
 		
 		if(hideGUI)

@@ -53,8 +53,8 @@ public class SceneBase : MonoBehaviour
 
     protected virtual void OnUpdateOverride()
     {
-        //check for Android back key
-        if (Input.GetKeyDown(KeyCode.Escape))
+        //check for Android back key; a BackButtonHandler beside the scene handles it instead
+        if (Input.GetKeyDown(KeyCode.Escape) && GetComponent<BackButtonHandler>() == null)
         {
             // An open message box consumes the back key first; the scene navigates only when no
             // box handled it.
