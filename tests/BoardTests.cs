@@ -74,6 +74,9 @@ public class BoardTests
             Assert.True(winner.Success, "no winner");
             Assert.Contains("Status \"" + winner.Groups[1].Value + " wins!\"", Session.After(output, "show"));
             Assert.DoesNotContain("Mark \"can move\"", Session.After(output, "show"));
+            // The game ends with the win: no colour is to move after it.
+            Assert.DoesNotContain("to move\"", Session.After(output, "show"));
+            Assert.DoesNotContain("New turn", output.Substring(winner.Index));
             Assert.Contains("Tap on monsters", Session.After(output, "show", 2));
             Session.NoErrors(output);
         }

@@ -164,6 +164,7 @@ public class GameBoardScene : SceneBase
                 {
                     winner = (PlayerTurn)c;
                     gameMode = Mode.win;
+                    turn = PlayerTurn.PNone;
                     GameData.DeleteSavedGame(0);
                     Debug.Log(winner + " wins!");
                 }

@@ -576,7 +576,8 @@ public class Piece1 : MonoBehaviour {
 		
 		moving = false;
 		
-		if (!resuming) {
+		// after a win the turn does not pass on
+		if (!resuming && GameBoardScene.winner == PlayerTurn.PNone) {
 			if (GameBoardScene.diceNo == 6) { 
 				
 				moving = false;
