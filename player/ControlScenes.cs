@@ -84,7 +84,7 @@ public static class ControlScenes
         var facebook = Button("FacebookLogin", root.transform, 0, -4.4f, null, "OnFacebookLoginButtonClicked");
         var label = Text("Text", facebook.transform, 0, 0, "");
         Add<FacebookLoginButton>(facebook.gameObject, f => { f.label = label; f.permissions = "public_profile,publish_actions"; f.testButton = Obj("FacebookTest", facebook.transform); });
-        Add<SceneBase>(root, s => s.SceneName = "Settings");
+        Add<SettingsScene>(root, s => s.SceneName = "Settings");
     }
 
     /// <summary>The account panel, filled by the online-services part of the start.</summary>

@@ -10,8 +10,10 @@ public class SoundTests
     {
         using (var s = new Session())
         {
-            var first = s.Run("show", "tap Settings", "drag MusicVolume/Thumb -154 0", "drag SoundVolume/Thumb -154 0", "wait 1.5");
+            var first = s.Run("show", "tap Settings", "drag MusicVolume/Thumb -154 0", "drag SoundVolume/Thumb -154 0", "wait 1.5", "show");
             Assert.Contains("music: SceneCommon at volume 1.00", Session.After(first, "show"));
+            // The music slider's change reaches the music that is playing.
+            Assert.Contains("music: SceneCommon at volume 0.50", Session.After(first, "show", 2));
             var second = s.Run("wait 1", "show", "tap Play");
             Assert.Contains("music: SceneCommon at volume 0.50", Session.After(second, "show"));
             Assert.Contains("[audio] play ButtonClicked volume 0.5", Session.After(second, "tap Play"));
