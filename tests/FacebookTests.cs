@@ -58,8 +58,12 @@ public class FacebookTests
             Assert.Equal(50, picture.Texture.width);
             Assert.Equal("Invalid OAuth access token", Call(g, cb => fb.RequestGet("me", cb)).Error);
             Assert.Equal("All Params can not NULL", Call(g, cb => fb.PostMessageOnMyWall(null, null, null, cb)).Error);
-            Assert.Contains("\"id\"", Call(g, cb => fb.PostMessageOnMyWall("I won!", "http://levels.example/level=1", null, cb)).Text);
-            Assert.Contains("I won!", Call(g, cb => fb.RequestGet("me/feed", new Dictionary<string, object>(), cb)).Text);
+            // Values are escaped, so '&', '#', '=' and '+' arrive whole and the token is not cut off.
+            const string text = "tips & tricks #1 a=b+c";
+            Assert.Contains("\"id\"", Call(g, cb => fb.PostMessageOnMyWall(text, "http://levels.example/level=1", null, cb)).Text);
+            Assert.Contains("\"id\"", Call(g, cb => fb.PostPhotoOnMyWall(new byte[] { 1 }, cb, text)).Text);
+            Assert.Contains("\"message\":\"" + text + "\",\"link\":\"http://levels.example/level=1\"", Call(g, cb => fb.RequestGet("me/feed", new Dictionary<string, object>(), cb)).Text);
+            Assert.Contains("\"name\":\"" + text + "\"", Call(g, cb => fb.RequestGet("me/photos", new Dictionary<string, object>(), cb)).Text);
             Assert.Equal(RequestResult.RequestCompleteStatus.Error, Call(g, cb => fb.PostPhotoOnMyWall(null, cb)).RequestStatus);
             fb.LogOut();
         }
@@ -134,7 +138,7 @@ public class FacebookTests
             Assert.Contains("[mail] to:  | subject: Check out my #SkateQuest custom level", output);
             Assert.DoesNotContain("NFCPanel", Session.After(output, "show", 3));
             Assert.Contains("[page] HttpPost https://graph.facebook.com/me/photos?message=Hey", connected);
-            Assert.Contains("\"bytes\":", System.IO.File.ReadAllText(System.IO.Path.Combine(s.DataDir, "facebook-page.json")));
+            Assert.Contains("\"name\": \"Hey, check out this cool #SkateQuest puzzle at\\nhttp://levels.example/level=1\\nCheck out this Skate Quest level!\\n\\nhttp://download.example/skatequest\",", System.IO.File.ReadAllText(System.IO.Path.Combine(s.DataDir, "facebook-page.json")));
         }
     }
 

@@ -423,8 +423,8 @@ namespace FacebookCross.Facebook
             foreach (KeyValuePair<string, object> pair in parametres)
             {
                 // Example: {fields:"id", access_token:"abc"} gives "fields=id&access_token=abc". A
-                // null value gives "key=".
-                parms += string.Format("{0}={1}&", pair.Key, pair.Value);
+                // null value gives "key="; each value is escaped, so "a&b #1" gives "a%26b%20%231".
+                parms += string.Format("{0}={1}&", pair.Key, Uri.EscapeDataString(Convert.ToString(pair.Value)));
             }
 
             return parms.TrimEnd('&');
@@ -455,7 +455,7 @@ namespace FacebookCross.Facebook
             parametres.Add("access_token", accessToken);
 
             var url = string.Format("{0}{1}?{2}", facebookBaseUrl, function, BuildParams(parametres));
-            // Passing the URL through Uri escapes characters, such as spaces, in the query.
+            // The values are escaped by BuildParams; Uri keeps their escapes as they are.
             Uri uri = new Uri(url);
             url = uri.AbsoluteUri;
 

@@ -60,6 +60,7 @@ public class FacebookPage : MonoBehaviour
     static Dictionary<string, string> Query(string url)
     {
         var q = new Dictionary<string, string>();
+        url = url.Split('#')[0]; // the fragment never reaches a server
         int at = url.IndexOf('?');
         if (at < 0) return q;
         foreach (var pair in url.Substring(at + 1).Split('&'))
