@@ -146,6 +146,7 @@ public static class ControlScenes
         {
             var item = Obj("Entry");
             Add<SpriteRenderer>(item);
+            Text("Text", item.transform, 0, 0, "");
             Add<ListItem>(item);
             return item;
         });
@@ -158,7 +159,7 @@ public static class ControlScenes
             l.itemOffsets = new float[0];
             l.itemOpacities = new float[0];
         });
-        Add<SceneBase>(root, s => s.SceneName = "Leaderboard");
+        Add<LeaderboardScene>(root, s => s.SceneName = "Leaderboard");
     }
 
     /// <summary>The on-screen keyboard: its keys send their names to GUIInputManager.KeyPressed.</summary>

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using ValviTix.Services;
 using Xunit;
 
 /// <summary>Online services against the stand-in server: the player's profile, the account, the level lists.</summary>
@@ -123,6 +126,47 @@ public class OnlineTests
         {
             var output = s.Run("load PuzzleBankAdmin", "show", "click Register", "wait 1", "show");
             Assert.Matches("message box: Success \\| New app is created / AppID:[0-9a-f-]{36} / AppName:", Session.After(output, "show", 2));
+        }
+    }
+
+    [Fact]
+    public void TheLeaderboardSceneListsTheBoardBestFirst()
+    {
+        using (var s = new Session())
+        {
+            var output = s.Run("tap Leaderboard", "wait 1", "show");
+            Assert.Matches(@"\[seed-player-1  420\].*\n.*\[seed-player-2  310\].*\n.*\[seed-player-3  275\].*\n.*\[seed-player-4  150\].*\n.*\[seed-player-5  95\]", Session.After(output, "show"));
+        }
+    }
+
+    [Fact]
+    public void ASubmittedScoreTakesItsPlaceInTheNextLeaderboard()
+    {
+        using (var g = new InProcess())
+        {
+            ServiceResponse<SimpleBoolResult> submitted = null;
+            ServiceResponse<List<Leaderboard>> board = null;
+            PuzzleBank.SharedInstance.SubmitScore("new-player", score1: 300, callback: r => submitted = r);
+            g.Run("run 1");
+            PuzzleBank.SharedInstance.GetLeaderboard(start: 1, count: 3, callback: r => board = r);
+            g.Run("run 1");
+            Assert.True(submitted.Data.Succeeded);
+            Assert.Equal(new[] { "seed-player-2 310", "new-player 300", "seed-player-3 275" }, board.Data.Select(e => e.playerid + " " + e.score));
+        }
+    }
+
+    [Fact]
+    public void APromoCodeGivesItsGoodsOnceThenIsUsed()
+    {
+        using (var g = new InProcess())
+        {
+            var answers = new List<PromoData>();
+            foreach (var code in new[] { "LUDO-FRIENDS", "LUDO-FRIENDS", "NO-SUCH-CODE" })
+                PuzzleBank.SharedInstance.RedeemPromoCode(code, "seed-player-1", r => answers.Add(r.Data));
+            g.Run("run 1");
+            Assert.Equal(new[] { PromoCodeStatus.Redeemed, PromoCodeStatus.Used, PromoCodeStatus.Unknown }, answers.Select(a => a.CodeStatus));
+            Assert.Equal("Hints 5", answers[0].VirtualGoods.Single().Name + " " + answers[0].VirtualGoods.Single().Value);
+            Assert.Null(answers[1].VirtualGoods);
         }
     }
 }

@@ -67,6 +67,8 @@ public class ListItem : MonoBehaviour
 
 	public void DataBind()
 	{
+		// The item's text shows its data.
+		GetComponentInChildren<TextMesh>().text = Convert.ToString(DataContext);
 	}
 
 	void Awake()

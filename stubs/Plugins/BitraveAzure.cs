@@ -1,8 +1,8 @@
 // Stand-in for the Bitrave Azure Mobile Services client and the game's server behind it (neither
 // can be had here). The "server" runs in process: it keeps tables of players, device pairings,
-// apps, puzzles and likes, starting from its own data file (BitraveAzure.seed.json beside the
-// program, with its seed blobs in BitraveAzure.seed-blobs) and saved in the data folder, and
-// answers PuzzleBank's calls from those tables.
+// apps, puzzles, likes, leaderboard scores and promo codes, starting from its own data file
+// (BitraveAzure.seed.json beside the program, with its seed blobs in BitraveAzure.seed-blobs) and
+// saved in the data folder, and answers PuzzleBank's calls from those tables.
 // Each call answers its callback once, at once, with HttpStatusCode 0 for success or an HTTP code.
 using System;
 using System.Collections.Generic;
@@ -88,7 +88,7 @@ namespace Bitrave.Azure
                 loadedFrom = DbPath;
                 var seed = Path.Combine(AppContext.BaseDirectory, "BitraveAzure.seed.json");
                 db = JObject.Parse(File.Exists(DbPath) ? File.ReadAllText(DbPath) : File.ReadAllText(seed));
-                foreach (var t in new[] { "CFHPlayer", "PlayerDevice", "PuzzleApp", "PuzzleData", "Likes" })
+                foreach (var t in new[] { "CFHPlayer", "PlayerDevice", "PuzzleApp", "PuzzleData", "Likes", "Leaderboard", "PromoCode" })
                     if (db[t] == null) db[t] = new JArray();
                 return db;
             }
@@ -101,6 +101,7 @@ namespace Bitrave.Azure
         }
         static string S(JToken t, string key) { var v = t[key]; return v == null || v.Type == JTokenType.Null ? null : (string)v; }
         static int I(Dictionary<string, string> a, string key, int def) { string v; int r; return a.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : def; }
+        static float F(Dictionary<string, string> a, string key) { string v; float r; return a.TryGetValue(key, out v) && float.TryParse(v, out r) ? r : 0; }
 
         /// <summary>Lets WWW reach the blobs this server keeps.</summary>
         internal static void HookWeb()
@@ -285,6 +286,44 @@ namespace Bitrave.Azure
                 case "staffpickpuzzles":
                     result = Page(Listed(a).Where(r => (bool)(r["moderated"] ?? false)).OrderByDescending(r => (int)(r["Likes"] ?? 0)), a);
                     return Ok;
+                case "postgamescore":
+                {
+                    string playerId;
+                    if (!a.TryGetValue("playerid", out playerId) || string.IsNullOrEmpty(playerId)) return BadRequest;
+                    Table("Leaderboard").Add(JObject.FromObject(new
+                    {
+                        Id = Guid.NewGuid().ToString(), playerid = playerId, gameid = a["appid"], gamesession = I(a, "gamesession", 0), boardname = a["boardname"] ?? "",
+                        score = I(a, "score", 0), score2 = I(a, "score2", 0), score3 = I(a, "score3", 0),
+                        latitude = F(a, "latitude"), longitude = F(a, "longitude"), country = I(a, "countrycode", 0),
+                    }));
+                    Save();
+                    result = JObject.FromObject(new { Succeeded = true });
+                    return Ok;
+                }
+                case "getleaderboard":
+                {
+                    // The app's rows of one session and board, or of one player when playerid is sent; best score first.
+                    var rows = Table("Leaderboard").Where(r => S(r, "gameid") == a["appid"] && (int)r["gamesession"] == I(a, "gamesession", 0)
+                                                            && S(r, "boardname") == (a["boardname"] ?? "") && (!a.TryGetValue("playerid", out v) || S(r, "playerid") == v));
+                    result = Page(rows.OrderByDescending(r => (int)r["score"]), a);
+                    return Ok;
+                }
+                case "redeemcode":
+                {
+                    // A code gives its goods once; after that it is used.
+                    var code = a.TryGetValue("promocode", out v) ? Table("PromoCode").FirstOrDefault(r => S(r, "code") == v) : null;
+                    if (code == null || (bool)(code["redeemed"] ?? false))
+                    {
+                        result = JObject.FromObject(new { CodeStatus = code == null ? "Unknown" : "Used" });
+                        return Ok;
+                    }
+                    code["redeemed"] = true;
+                    code["redeemedby"] = a.TryGetValue("playerid", out v) ? v : null;
+                    code["redeemdate"] = now;
+                    Save();
+                    result = new JObject { { "CodeStatus", "Redeemed" }, { "VirtualGoods", code["VirtualGoods"] }, { "FeaturesUnlock", code["FeaturesUnlock"] } };
+                    return Ok;
+                }
                 default:
                     return NotFound;
             }

@@ -1,8 +1,7 @@
 namespace ValviTix.Services
 {
     /// <summary>
-    /// Every property is private and the class has no other members, so nothing outside the class
-    /// can set or read an entry's fields.
+    /// One score row of a leaderboard, as the server sends it.
     /// </summary>
     public class Leaderboard
     {
@@ -14,56 +13,56 @@ namespace ValviTix.Services
         /// <summary>
         /// GUID for leaderboard enty.
         /// </summary>        
-        private string Id { get; set; }
+        public string Id { get; set; }
 
         /// <summary>
         /// player id.
         /// </summary>        
-        private string playerid { get; set; }
+        public string playerid { get; set; }
 
         /// <summary>
         /// game id.
         /// </summary>        
-        private string gameid { get; set; }
+        public string gameid { get; set; }
 
         /// <summary>
         /// game session. 
         /// </summary>        
-        private int gamesession { get; set; }
+        public int gamesession { get; set; }
 
         /// <summary>
         /// name of leaderboard.
         /// </summary>        
-        private string boardname { get; set; }
+        public string boardname { get; set; }
 
         /// <summary>
         /// score.
         /// </summary>        
-        private int score { get; set; }
+        public int score { get; set; }
 
         /// <summary>
         /// score2.
         /// </summary>        
-        private int score2 { get; set; }
+        public int score2 { get; set; }
 
         /// <summary>
         /// score3.
         /// </summary>        
-        private int score3 { get; set; }
+        public int score3 { get; set; }
 
         /// <summary>
         /// last known latitude.
         /// </summary>        
-        private float latitude { get; set; }
+        public float latitude { get; set; }
 
         /// <summary>
         /// last known longitude.
         /// </summary>        
-        private float longitude { get; set; }
+        public float longitude { get; set; }
 
         /// <summary>
         /// Country id.
         /// </summary>  
-        private int country { get; set; }
+        public int country { get; set; }
     }
 }

@@ -5,5 +5,8 @@ namespace ValviTix.Services
     /// </summary>
     public enum PromoCodeStatus
     {
+        Unknown,   // no such code
+        Redeemed,  // the code's goods are given, this once
+        Used,      // the code was redeemed before
     }
 }
