@@ -31,6 +31,7 @@ public class FacebookTests
             Assert.True(fb.IsUserLogin);
             Assert.Equal(new[] { "public_profile", "publish_actions" }, fb.Permissions);
             Assert.True(fb.ExpiresIn > System.DateTime.Now.AddDays(50));
+            Assert.Matches("^[0-9a-f]{32}$", fb.AccessToken);
             string token = fb.AccessToken;
             fb.AccessToken = "";
             fb.LoadLogInInfo();
@@ -56,7 +57,13 @@ public class FacebookTests
             g.Run("run 2");
             Assert.Matches("^\\{\"name\":\"Player \\d{4}\"\\}$", name.Text);
             Assert.Equal(50, picture.Texture.width);
-            Assert.Equal("Invalid OAuth access token", Call(g, cb => fb.RequestGet("me", cb)).Error);
+            var failed = Call(g, cb => fb.RequestGet("me", cb));
+            Assert.Equal("Invalid OAuth access token", failed.Error);
+            Assert.Equal("", failed.Text);
+            var fields = new Dictionary<string, object> { { "fields", "name" } };
+            Assert.Equal(name.Text, Call(g, cb => fb.RequestGet("me", fields, cb)).Text);
+            Assert.Equal(name.Text, Call(g, cb => fb.RequestGet("me", fields, cb)).Text);
+            Assert.Single(fields);
             Assert.Equal("All Params can not NULL", Call(g, cb => fb.PostMessageOnMyWall(null, null, null, cb)).Error);
             // Values are escaped, so '&', '#', '=' and '+' arrive whole and the token is not cut off.
             const string text = "tips & tricks #1 a=b+c";

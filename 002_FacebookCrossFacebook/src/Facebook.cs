@@ -434,10 +434,11 @@ namespace FacebookCross.Facebook
         {
             var accessTokenSearch = "#access_token=";
             // Everything before '#' is dropped. Example: "…#access_token=abc&expires_in=3600"
-            // gives token "abc" and an expiry of now plus 3600 seconds.
+            // gives token "abc" and an expiry of now plus 3600 seconds. Each value ends at the next
+            // '&', and other parameters may stand between or after the two.
             var index = responseData.IndexOf('#');
             responseData = responseData.Substring(index, responseData.Length - index);
-            string regexMatch = string.Format("{0}{1}&expires_in={2}", accessTokenSearch, @"(?<access_token>.+)", @"(?<expires_in>.+)");
+            string regexMatch = string.Format("{0}{1}&(?:.*&)?expires_in={2}", accessTokenSearch, @"(?<access_token>[^&]+)", @"(?<expires_in>[^&]+)");
             var regex = new Regex(regexMatch);
             var match = regex.Match(responseData);
             this.accessToken = match.Groups["access_token"].Value;
@@ -450,8 +451,11 @@ namespace FacebookCross.Facebook
             {
                 parametres = new Dictionary<string, object>();
             }
-            // Dictionary.Add throws if the dictionary already has "access_token", so a caller's
-            // dictionary cannot be passed in twice.
+            else
+            {
+                // A copy, so the caller's dictionary is left as it was and can be passed in again.
+                parametres = new Dictionary<string, object>(parametres);
+            }
             parametres.Add("access_token", accessToken);
 
             var url = string.Format("{0}{1}?{2}", facebookBaseUrl, function, BuildParams(parametres));

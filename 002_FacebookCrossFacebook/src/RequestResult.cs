@@ -66,8 +66,8 @@ namespace FacebookCross.Facebook
             get
             {
                 // stringResult is set only when the payload was not base64. Otherwise the text is
-                // the UTF-8 reading of the bytes.
-                if (!string.IsNullOrEmpty(stringResult))
+                // the UTF-8 reading of the bytes; an error result has neither and reads as empty.
+                if (!string.IsNullOrEmpty(stringResult) || bytes == null)
                     return stringResult;
 
                 return Encoding.UTF8.GetString(bytes, 0, bytes.Length);

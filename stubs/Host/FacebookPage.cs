@@ -100,7 +100,7 @@ public class FacebookPage : MonoBehaviour
         var token = Guid.NewGuid().ToString("N");
         state.Tokens.Add(token);
         Store(state);
-        Reply(helper, function, 1, key, redirectUri + "#access_token=" + token + "&expires_in=5183999");
+        Reply(helper, function, 1, key, redirectUri + "#access_token=" + token + "&data_access_expiration_time=" + DateTimeOffset.UtcNow.AddDays(90).ToUnixTimeSeconds() + "&expires_in=5183999");
     }
 
     void Graph(string method, string url, string key, byte[] data, string helper, string function)
