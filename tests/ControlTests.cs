@@ -185,6 +185,9 @@ public class ControlTests
             Assert.Contains("Delete [Delete]", afterBack);
             Assert.DoesNotContain("message box", Session.After(output, "show", 2));
             Assert.DoesNotContain("Player info deleted", output);
+            // A box closed while its button's click animates leaves that button working the next time.
+            output = s.Run("tap Settings", "tap Delete", "wait 1", "press Yes", "release", "key escape", "tap Delete", "wait 1", "tap Yes", "wait 1", "show");
+            Assert.Contains("message box: Success | Player info deleted.", Session.After(output, "show"));
         }
     }
 }

@@ -170,6 +170,10 @@ public class FacebookTests
             Assert.True(savedOk);
             Assert.True(png.LoadImage(System.IO.File.ReadAllBytes(saved)));
             Assert.Equal(60, png.width);
+            bool? shotOk = null;
+            ScreenshotTool.SharedInstance.CaptureAsync(System.IO.Path.Combine(file, "missing", "shot.png"), false, true, (ok, t) => shotOk = ok);
+            g.Run("run 2");
+            Assert.False(shotOk);
         }
     }
 }

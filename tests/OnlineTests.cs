@@ -152,6 +152,13 @@ public class OnlineTests
             g.Run("run 1");
             Assert.True(submitted.Data.Succeeded);
             Assert.Equal(new[] { "seed-player-2 310", "new-player 300", "seed-player-3 275" }, board.Data.Select(e => e.playerid + " " + e.score));
+            // A score may be sent without a callback.
+            var output = UnityEngine.Engine.Output;
+            var logged = new System.Text.StringBuilder();
+            UnityEngine.Engine.Output = line => logged.AppendLine(line);
+            PuzzleBank.SharedInstance.SubmitScore("quiet-player", score1: 10);
+            UnityEngine.Engine.Output = output;
+            Assert.DoesNotContain("[exception]", logged.ToString());
         }
     }
 

@@ -61,10 +61,7 @@ public abstract class CFHSingleton<T> : MonoBehaviour where T : CFHSingleton<T>
     	OnUpdateOverride ();
     }
     
-    /// <summary>
-    /// Unity calls OnDestroy, not Destroy, so OnDestroyOverride is not reached from here.
-    /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
     	OnDestroyOverride();
     }

@@ -128,15 +128,14 @@ public class CameraFollow : MonoBehaviour
 			destX = Mathf.Clamp (destX, Min.x, Max.x);
 			destY = Mathf.Clamp (destY, Min.y, Max.y);
 			
-			// This branch moves both axes and ignores followX and followY; only the snap branch
-			// honors them.
+			// Both branches move only the axes that followX and followY allow.
 			if (smoothTime > 0)
 			{
 				// SmoothDamp keeps its state in velocity, so that field must persist between
 				// frames.
 				thisTransform.position = new Vector3{
-					x = Mathf.SmoothDamp(thisTransform.position.x, destX, ref velocity.x, smoothTime),
-					y = Mathf.SmoothDamp(thisTransform.position.y, destY, ref velocity.y, smoothTime),
+					x = followX ? Mathf.SmoothDamp(thisTransform.position.x, destX, ref velocity.x, smoothTime) : thisTransform.position.x,
+					y = followY ? Mathf.SmoothDamp(thisTransform.position.y, destY, ref velocity.y, smoothTime) : thisTransform.position.y,
 					z = thisTransform.position.z
 				};
 			}

@@ -98,6 +98,11 @@ public class GUIButton : GUIControl
 	
 	private void OnDisable() {
 		UnsubscripeEvents();
+		// Deactivation stops the click's animation, so the click ends here and the button takes
+		// input again when it is shown.
+		if (processingInput)
+			transform.localScale = originalLocalScale;
+		processingInput = false;
 	}
 	
 	protected override void OnDestroyOverride ()

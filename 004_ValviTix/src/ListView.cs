@@ -543,11 +543,12 @@ public class ListView: GUIControl
 
 			foreach (ListItem routeItem in pendingNewList)
 			{
-				// New entries are parented to the ListView itself, not to ItemsContainer, so
-				// dragging does not move them.
-				routeItem.transform.parent = transform;
+				// New entries go into ItemsContainer, which dragging and flicking move.
+				routeItem.transform.parent = ItemsContainer.transform;
 				items.Add(routeItem);
 			}
+			// The new entries are stacked by FixedItemSize, so the bottom marker moves to their end.
+			if (bottomMarker != null) bottomMarker.localPosition = new Vector3(0, -FixedItemSize.y * items.Count, 0);
 			_focusedItemIndex = -2;
 			pendingNewList = null;
 		}

@@ -827,8 +827,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 	public bool SubmitScore(string playerId, int gameSession = 0, string boardName = "", int score1 = 0, int score2 = 0, int score3 = 0, 
 								float latitude = 0, float longitude = 0, int countryCode = 0, Action<ServiceResponse<SimpleBoolResult>> callback = null)
 		{
-		// The callback defaults to null but the response handler calls it without a check, so a
-		// caller that omits it gets an exception when the reply arrives.
+		// The callback may be left out; the score is sent all the same.
 		base.StartCoroutine(SubmitScoreCoro(playerId, gameSession, boardName, score1, score2, score3, latitude, longitude, countryCode, callback));
 		return true;
 		}
@@ -846,14 +845,14 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 		apiParams.Add("score", score1.ToString());
 		apiParams.Add("score2", score2.ToString());
 		apiParams.Add("score3", score3.ToString());
-		// float.ToString uses the current culture, so on some locales the decimal separator sent
-		// is a comma.
-		apiParams.Add("latitude", latitude.ToString());
-		apiParams.Add("longitude", longitude.ToString());
+		// Sent with the invariant culture, so the decimal separator is always a point.
+		apiParams.Add("latitude", latitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		apiParams.Add("longitude", longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		apiParams.Add("countrycode", countryCode.ToString());
 
 		azure.CustomAPI<SimpleBoolResult>("postgamescore", apiParams, (azureResponse) =>
 			 {
+			if (callback == null) return;
 			SimpleBoolResult result = azureResponse.ResponseData;
 			switch (azureResponse.HttpStatusCode)
 				{

@@ -190,6 +190,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
 		// ReadPixels must run after the frame is rendered, and this yield waits for that point.
 		yield return new WaitForEndOfFrame();
 
+		bool succeeded = false;
 		try
 		{
 
@@ -213,6 +214,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
                 tex.ReadPixels(captureRect, 0, 0);
                 tex.Apply();
                 RenderTexture.active = currentActiveRenderTexture;
+                UnityEngine.Object.Destroy(rt);
             }
             else
             {
@@ -264,6 +266,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
 					c.enabled = true;
 				}
 			}
+			succeeded = true;
 		}
 		catch (Exception exception)
 		{
@@ -274,7 +277,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
 
 		if (callback != null)
 		{
-			callback(true, MostRecentThumbnail);
+			callback(succeeded, MostRecentThumbnail);
 		}
 	}
 

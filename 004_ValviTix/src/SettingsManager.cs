@@ -40,7 +40,7 @@ public class SettingsManager : MonoBehaviour
                 DateTime parsedDate;
                 // An unparsable stored string reads as DateTime.MinValue, the same as having no
                 // key.
-                if (DateTime.TryParse(strDate, out parsedDate))
+                if (DateTime.TryParse(strDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate))
                 {
                     _lastNonIncentivisedVideoAdsDate = parsedDate;
                 }
@@ -58,8 +58,7 @@ public class SettingsManager : MonoBehaviour
 
         set
         {
-            // Written with the invariant culture, but read back with the current culture's rules,
-            // so the round trip depends on the device culture.
+            // Written and read back with the invariant culture, whatever the device culture.
             string strDate = value.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("LastNonIncentivisedVideoAdsDate", strDate);
             PlayerPrefs.Save();

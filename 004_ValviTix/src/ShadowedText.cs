@@ -48,7 +48,8 @@ public class ShadowedText : MonoBehaviour
         }
         this.shadowText = tempShadow.GetComponent<TextMesh>();
         this.shadowText.name = "Shadow";
-        this.shadowText.renderer.material = this.shadowText.font.material;
+        if (this.shadowText.font != null)
+            this.shadowText.renderer.material = this.shadowText.font.material;
         this.shadowText.transform.parent = this.mainText.transform;
         this.shadowText.transform.localPosition = this.shadowOffset;
         this.shadowText.transform.localScale = Vector3.one;
@@ -79,7 +80,9 @@ public class ShadowedText : MonoBehaviour
         {
             this.mainText = this.gameObject.AddComponent<TextMesh>();
         }
-        this.mainText.renderer.material = this.mainText.font.material;
+        // A TextMesh added here has no font yet, so it keeps its own material.
+        if (this.mainText.font != null)
+            this.mainText.renderer.material = this.mainText.font.material;
 
         Transform t = this.transform.FindChild("Shadow");
         if (t == null)

@@ -24,13 +24,13 @@ public class SwipePanelIndexIndicator : MonoBehaviour
 	void Update()
 	{
 		// When the panel is swapped or its item count changes, every dot is rebuilt; if only the
-		// focus moves, just the marker is moved.
+		// focus moves, just the marker is moved. With no panel there is nothing to follow.
 		if (_swipePanelOld != swipePanel
-			|| swipePanel.items.Count != _itemCountOld)
+			|| (swipePanel != null && swipePanel.items.Count != _itemCountOld))
 		{
 			OnSwipePanelChanged();
 		}
-		else if (_focusedIndexOld != swipePanel.focusedItemIndex)
+		else if (swipePanel != null && _focusedIndexOld != swipePanel.focusedItemIndex)
 		{
 			OnIndexChanged();
 		}

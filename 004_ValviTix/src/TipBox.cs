@@ -32,9 +32,12 @@ public class TipBox : MonoBehaviour
         }
 
         // The tutorial's key must be set before ReadSetting, which builds the PlayerPrefs key from
-        // it.
-        tutorial.settingKey = TipSettingKey;
-        tutorial.ReadSetting();
+        // it. A tip without a tutorial is always shown.
+        if (tutorial != null)
+        {
+            tutorial.settingKey = TipSettingKey;
+            tutorial.ReadSetting();
+        }
 	}
 
     void Start()

@@ -101,7 +101,7 @@ namespace Bitrave.Azure
         }
         static string S(JToken t, string key) { var v = t[key]; return v == null || v.Type == JTokenType.Null ? null : (string)v; }
         static int I(Dictionary<string, string> a, string key, int def) { string v; int r; return a.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : def; }
-        static float F(Dictionary<string, string> a, string key) { string v; float r; return a.TryGetValue(key, out v) && float.TryParse(v, out r) ? r : 0; }
+        static float F(Dictionary<string, string> a, string key) { string v; float r; return a.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : 0; }
 
         /// <summary>Lets WWW reach the blobs this server keeps.</summary>
         internal static void HookWeb()

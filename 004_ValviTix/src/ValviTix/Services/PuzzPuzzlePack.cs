@@ -81,7 +81,7 @@ namespace ValviTix.Services
         /// <summary>
         /// FK: Id of the puzzle pack
         /// </summary>
-        public int PackId { get; set; }
+        public string PackId { get; set; }
 
         /// <summary>
         /// FK: Id of the puzzle
