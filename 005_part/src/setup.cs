@@ -113,9 +113,12 @@ public class setup : MonoBehaviour
             else if (p4set > 0) gTurn = 4;
             audio.PlayOneShot(navSound);            
             // Only starts when some seat was active, so a table of all empty seats stays on the
-            // menu.
+            // menu. Once the game loads the menu stops drawing; the board still reads its choices.
             if (gTurn>0)
-            Application.LoadLevel(1);            	
+            {
+                Application.LoadLevel(1);            	
+                enabled = false;
+            }
         }
     }
 
