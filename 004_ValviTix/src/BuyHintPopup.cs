@@ -278,6 +278,7 @@ public class BuyHintPopup : CFHSingleton<BuyHintPopup> {
 				// double, e.g. 5 becomes 10.
 				if(nowTime > lastFailedVideoAd.AddMinutes(1)) {
 					failedVideoAdAttemptCount ++;
+					lastFailedVideoAd = nowTime;
 
 					if(failedVideoAdAttemptCount >= 10) {
 						failedVideoAdAttemptCount = 0;

@@ -48,6 +48,9 @@ public class DailyRewardSettings : ScriptableObject
 		}
 	}
 	
+	/// <summary>
+	/// Built from the arrays on first read, and again after a setter, Add or Remove changed them.
+	/// </summary>
 	public List<DailyRewardInfo> Rewards
 	{
 		get
@@ -74,6 +77,7 @@ public class DailyRewardSettings : ScriptableObject
 		if (rewardNames[index] != value)
 		{
 			rewardNames[index] = value;
+			rewards.Clear();
 			DirtyEditor();
 		}
 	}
@@ -83,6 +87,7 @@ public class DailyRewardSettings : ScriptableObject
 		if (rewardCurrencyNames[index] != value)
 		{
 			rewardCurrencyNames[index] = value;
+			rewards.Clear();
 			DirtyEditor();
 		}
 	}
@@ -92,6 +97,7 @@ public class DailyRewardSettings : ScriptableObject
 		if (rewardAmounts[index] != value)
 		{
 			rewardAmounts[index] = value;
+			rewards.Clear();
 			DirtyEditor();
 		}
 	}
@@ -101,6 +107,7 @@ public class DailyRewardSettings : ScriptableObject
 		if (rewardIntervals[index] != value)
 		{
 			rewardIntervals[index] = value;
+			rewards.Clear();
 			DirtyEditor();
 		}
 	}
@@ -143,6 +150,7 @@ public class DailyRewardSettings : ScriptableObject
 		AddEntry(ref rewardCurrencyNames, "untitled");
 		AddEntry(ref rewardAmounts, 0);
 		AddEntry(ref rewardIntervals, 1f);
+		rewards.Clear();
 		DirtyEditor();
 	}
 	
@@ -152,6 +160,7 @@ public class DailyRewardSettings : ScriptableObject
 		RemoveEntry(ref rewardCurrencyNames, index);
 		RemoveEntry(ref rewardAmounts, index);
 		RemoveEntry(ref rewardIntervals, index);
+		rewards.Clear();
 		DirtyEditor();
 	}
 	

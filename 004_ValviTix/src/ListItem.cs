@@ -84,11 +84,11 @@ public class ListItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the collider gets the new size; _size is untouched, so the center does not move with
-	/// it.
+	/// The collider and the center follow the new size.
 	/// </summary>
 	public void SetSize(Vector2 size)
 	{
+		_size = size;
 		if (_collider != null)
 		{
 			_collider.size = size;

@@ -298,11 +298,13 @@ public class MostDownloadLevelsScene : MonoBehaviour
 			ShowProgressUI();
 
 			PuzzleBank bank = PuzzleBank.SharedInstance;
+			// The reply belongs to the type that asked, even if another type is shown by then.
+			ListType requestedType = listType;
 			bank.DownloadPuzzles(apiName, start, count, delegate(ServiceResponse<List<PuzzleData>> result)
 			{
 				// The callback restarts the countdown, so the next automatic refresh is measured
 				// from the reply, not the request.
-				_timeToRefreshList[listType] = downloadDataInterval;
+				_timeToRefreshList[requestedType] = downloadDataInterval;
 
 				HideProgessUI();
 
@@ -330,7 +332,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
 				// The callback always requeues the list and clears the busy flag, so the screen
 				// redraws and refreshing resumes even after an error.
 				_listToPopulate = list;
-				_cachedPuzzleData[listType] = _listToPopulate;
+				_cachedPuzzleData[requestedType] = _listToPopulate;
 				_downloadingList = false;
 				GoToState(SceneState.Idle);
 			});

@@ -245,6 +245,8 @@ public class PlayerPanel : MonoBehaviour {
   void TryRetrieveRegisteredPlayersForThisDevice() {
     playerWelcomeText.text = "Loading player information...";
     ShowWelcomeBubble();
+    // The loading note is not the once-a-run greeting, which may still follow.
+    ShowWelcomeBubbleOnce = false;
 
     StartCoroutine(RetrievedRegisteredPlayerInfoCoRo());
   }
@@ -410,7 +412,7 @@ public class PlayerPanel : MonoBehaviour {
 
     iTween.FadeTo(playerWelcomeBubble.gameObject, 0f, fadeOutTime);
     yield return new WaitForSeconds(fadeOutTime);
-    playerWelcomeText.gameObject.SetActive(false);
+    playerWelcomeBubble.gameObject.SetActive(false);
   }
 
   float timeBeforeHideBubble;
@@ -552,7 +554,9 @@ public class PlayerPanel : MonoBehaviour {
     progressTextIndex = -1;
     progressTextElapsed = durationPerText;
     this.durationPerText = durationPerText;
-    StartCoroutine(ShowProgressTextCoRo());
+    // One animation at a time: one still running from an earlier call ends here.
+    StopCoroutine("ShowProgressTextCoRo");
+    StartCoroutine("ShowProgressTextCoRo");
   }
 
   /// <summary>

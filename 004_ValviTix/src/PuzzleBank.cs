@@ -261,12 +261,11 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 	void UploadPuzzleThumbnail(PuzzleData puzzleData, byte[] thumbnailData, Action<ServiceResponse<PuzzleData>> callback)
 		{
 		var azure = new AzureMobileServices(this.ServiceEndPoint, ApplicationSecret);
-		// The upload result is not inspected; the callback always reports Success once AddBlob
-		// answers.
+		// A failed upload is reported, so the caller knows the puzzle has no thumbnail.
 		azure.AddBlob(puzzleData.sasquerystring, puzzleData.containername, puzzleData.resourcename, puzzleData.imageuri, thumbnailData, 
 			(result) =>
 			{
-			callback(new ServiceResponse<PuzzleData>(ServiceResponseStatus.Success, puzzleData));
+			callback(new ServiceResponse<PuzzleData>(result ? ServiceResponseStatus.Success : ServiceResponseStatus.ErrorUnknown, puzzleData));
 			});
 		}
 

@@ -125,10 +125,15 @@ public class PuzzleBankAccountPanel : MonoBehaviour
                         var parameters = new Dictionary<string, string>();
                         parameters.Add("playerid", CFHPlayer.SharedInstance.Id);
                         parameters.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
-                        // Local records are cleared only in this callback, after the server
-                        // pairing removal answers, and the callback ignores the response content.
+                        // Local records are cleared only in this callback, once the server has
+                        // removed the pairing; after a failure they stay for another try.
                         bank.CustomAPI("deleteuserdeviceparing", parameters, (response)=> {
                             ProgressIndicator.Hide();
+                            if (response.Status != ServiceResponseStatus.Success)
+                            {
+                                MessageBoxManager.ShowMessageBox("Delete player profile", "We cannot reach our server.", "Please try again later.", "[" + response.Status + "]", CFHMessageBoxButtons.Close);
+                                return;
+                            }
                             //ok to remove the records.
                             DeleteAccountHelper();
                         });

@@ -166,7 +166,8 @@ public class ShareScene : MonoBehaviour
 	}
 
 	private void OnEmailButtonClicked(GUIButton button) {
-		// PuzzleData is used directly here, so this handler expects ShareLevel to have set it.
+		// With no puzzle from ShareLevel there is no level to mail, as with the panel's buttons.
+		if (PuzzleData == null) return;
 		string message = string.Format(messageFormat, PuzzleData.shortid);
 		BradaVik.Utility.SendMail("Check out my #SkateQuest custom level I just created!", string.Empty, message);
 	}

@@ -284,8 +284,8 @@ public class SoundManager : MonoBehaviour {
 	private static System.Collections.IEnumerator FadeInMusicCoro(AudioSource audio, float startVolume, float endVolume) {
 		float elapsedTime = 0f;
 		audio.volume = startVolume;
-		// The loop ends only when the volume exactly equals the target. Lerp clamps at one second
-		// of elapsed time, which makes an exact match reachable, so a fade lasts about one second.
+		// The loop ends when the volume equals the target, which it is set to once one second has
+		// passed, so a fade lasts about one second.
 		while (audio.volume != endVolume) {
 			yield return new WaitForEndOfFrame();
 			lock (FadingStatus) {
@@ -303,7 +303,7 @@ public class SoundManager : MonoBehaviour {
 				endVolume = FadingStatus[audio];
 				// Interpolates from the original start volume toward the latest target, so a
 				// changed target jumps the volume along the same one-second timeline.
-				audio.volume = Mathf.Lerp(startVolume, endVolume, elapsedTime);
+				audio.volume = elapsedTime >= 1f ? endVolume : Mathf.Lerp(startVolume, endVolume, elapsedTime);
 			}
 		}
 		lock (FadingStatus) {
@@ -361,10 +361,10 @@ public class SoundManager : MonoBehaviour {
                 for (int i = 0; i < Instance.SoundFxAudioSource.Length; i++) {
                     if (Instance.SoundFxAudioSource[i].isPlaying) {
                         Instance.SoundFxAudioSource[i].Stop();
-                        // The clip is cleared so TurnSoundsOn does not restart effects that were
-                        // cut off.
-                        Instance.SoundFxAudioSource[i].clip = null;
                     }
+                    // Every clip is cleared, so TurnSoundsOn restarts neither effects that were
+                    // cut off nor ones that had finished.
+                    Instance.SoundFxAudioSource[i].clip = null;
                 }
             }
 		}

@@ -338,6 +338,11 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (var co in coroutines.Where(c => c.owner == owner && c.methodName == methodName).ToList()) { co.done = true; coroutines.Remove(co); }
+        }
+
         static void Advance(Coroutine co)
         {
             co.waitingFor = null;

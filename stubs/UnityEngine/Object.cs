@@ -249,6 +249,7 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, e, methodName);
         }
 
+        public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
     }
