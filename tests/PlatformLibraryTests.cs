@@ -6,7 +6,7 @@ using BradaVik;
 using BradaVik.Ad;
 using Xunit;
 
-/// <summary>001_BradaVik, the platform library, against the host's stand-ins that the start hands in.</summary>
+/// <summary>BradaVik, the platform library, against the host's stand-ins that the start hands in.</summary>
 public class PlatformLibraryTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "game-lib-" + Guid.NewGuid().ToString("N"));
