@@ -77,22 +77,20 @@ namespace BradaVik
         /// </summary>
         public static bool SendMail(string subject, string recipients, string body)
         {
-            bool result = false;
             if (PlatformHelper != null)
             {
                 return PlatformHelper.SendMail(subject, recipients, body);
             }
-            return result;
+            return false;
         }
 
         public static bool LaunchWeb(string url)
         {
-            bool result = false;
             if (PlatformHelper != null)
             {
                 return PlatformHelper.LaunchWeb(url);
             }
-            return result;
+            return false;
         }
 
         public static bool Vibrate(float duration)
