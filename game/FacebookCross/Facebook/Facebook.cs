@@ -263,16 +263,15 @@ namespace FacebookCross.Facebook
         {
             var callBackKey = actionManager.PushAction(callBackAction);
 
-            // 0 is ResultType.Error.
             if (string.IsNullOrEmpty(facebookAppId))
             {
-                CallResponseLoginComplete(0, "FacebookAppId can not NULL", callBackKey);
+                CallResponseLoginComplete((int)ResultType.Error, "FacebookAppId can not NULL", callBackKey);
                 return;
             }
 
             if (permissions == null)
             {
-                CallResponseLoginComplete(0, "Permissions can not NULL", callBackKey);
+                CallResponseLoginComplete((int)ResultType.Error, "Permissions can not NULL", callBackKey);
                 return;
             }
 
@@ -281,7 +280,7 @@ namespace FacebookCross.Facebook
             Application.ExternalCall("LogIn", GetFacebookLoginUrl(permissions), redirectUri, callBackKey, helperGameObjectName, helperLoginCallBackFunction);
             // Requested permissions are held here and become Permissions only after a successful
             // login.
-            this._permissions = permissions;
+            requestedPermissions = permissions;
             isLoginProcessActive = true;
         }
 
@@ -326,7 +325,7 @@ namespace FacebookCross.Facebook
             }
         }
 
-        private string[] _permissions;
+        private string[] requestedPermissions;
         internal void CallResponseLoginComplete(int resultTypeInt, string result, string callBackKey)
         {
             // Cleared before the key lookup, so any reply, even one without a callback, ends the
@@ -349,8 +348,8 @@ namespace FacebookCross.Facebook
                     // ParseTokens sets accessToken and expiresIn. It must run first because
                     // SaveLogInInfo reads both.
                     ParseTokens(result);
-                    permissions = _permissions;
-                    SaveLogInInfo(facebookAppId, _permissions, accessToken);
+                    permissions = requestedPermissions;
+                    SaveLogInInfo(facebookAppId, requestedPermissions, accessToken);
                     // The callback gets the whole login reply, readable through Text as UTF-8.
                     requestResult.bytes = Encoding.UTF8.GetBytes(result);
                     requestResult.requestStatus = RequestResult.RequestCompleteStatus.Success;
@@ -460,10 +459,7 @@ namespace FacebookCross.Facebook
 
             var url = string.Format("{0}{1}?{2}", facebookBaseUrl, function, BuildParams(parametres));
             // The values are escaped by BuildParams; Uri keeps their escapes as they are.
-            Uri uri = new Uri(url);
-            url = uri.AbsoluteUri;
-
-            return url;
+            return new Uri(url).AbsoluteUri;
         }
 
         /// <summary>

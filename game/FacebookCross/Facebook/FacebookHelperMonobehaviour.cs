@@ -43,7 +43,7 @@ namespace FacebookCross.Facebook
             var contentsArray = result.Split('|');
             if (contentsArray.Length != 3)
             {
-                Facebook.CurrentInstance.CallResponseLoginComplete(0, "Call Back Function Error", string.Empty);
+                Facebook.CurrentInstance.CallResponseLoginComplete((int)Facebook.ResultType.Error, "Call Back Function Error", string.Empty);
                 return;
             }
             Facebook.CurrentInstance.CallResponseLoginComplete(Convert.ToInt16(contentsArray[0]), contentsArray[2], contentsArray[1]);
