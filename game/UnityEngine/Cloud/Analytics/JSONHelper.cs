@@ -60,8 +60,7 @@ namespace UnityEngine.Cloud.Analytics
                 throw new InvalidJSONException();
             }
 
-            string msg = CompareJSONObjects(eventObj1, eventObj2);
-            return msg;
+            return CompareJSONObjects(eventObj1, eventObj2);
         }
 
         /// <summary>
