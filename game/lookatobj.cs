@@ -13,7 +13,7 @@ public class lookatobj : MonoBehaviour {
 		{
 			// Facing the target first keeps the view aimed at it as the orbit moves the position.
 			transform.LookAt(target);
-			transform.RotateAround(target.position, new Vector3(0, 1, 0), Input.GetAxis("Mouse X") * speed);
+			transform.RotateAround(target.position, Vector3.up, Input.GetAxis("Mouse X") * speed);
 		}
 	}
 }

@@ -56,52 +56,36 @@ public class setup : MonoBehaviour
         GUI.Label(new Rect(565, 490, 165, 40), pstatus[p4set], "info");
         
         if (GUI.Button(new Rect(95, 192, 35, 40), "", "lbutton")){ 
-            int tmp=0;
-            tmp=p2set;
             audio.PlayOneShot(navSound);
-            p2set = SelectPlayer(tmp, -1); }
+            p2set = SelectPlayer(p2set, -1); }
         
         if (GUI.Button(new Rect(305, 192, 35, 40), "", "rbutton")){ 
-             int tmp=0;
-            tmp=p2set;
             audio.PlayOneShot(navSound);
-            p2set = SelectPlayer(tmp, 1); }
+            p2set = SelectPlayer(p2set, 1); }
         
         if (GUI.Button(new Rect(30, 490, 35, 40), "", "lbutton")){ 
-             int tmp=0;
-            tmp=p1set;
             audio.PlayOneShot(navSound);
-            p1set = SelectPlayer(tmp, -1); }
+            p1set = SelectPlayer(p1set, -1); }
         
         if (GUI.Button(new Rect(240, 490, 35, 40), "", "rbutton")){ 
-             int tmp=0;
-             tmp=p1set;
             audio.PlayOneShot(navSound);
-            p1set = SelectPlayer(tmp, 1); }
+            p1set = SelectPlayer(p1set, 1); }
         
         if (GUI.Button(new Rect(448, 192, 35, 40), "", "lbutton")){ 
-             int tmp=0;
-            tmp=p3set;
             audio.PlayOneShot(navSound);
-            p3set = SelectPlayer(tmp, -1); }
+            p3set = SelectPlayer(p3set, -1); }
        
         if (GUI.Button(new Rect(660, 192, 35, 40), "", "rbutton")){ 
-             int tmp=0;
-             tmp=p3set;
             audio.PlayOneShot(navSound);
-            p3set = SelectPlayer(tmp, 1); }
+            p3set = SelectPlayer(p3set, 1); }
                
         if (GUI.Button(new Rect(525, 490, 35, 40), "", "lbutton")){ 
-             int tmp=0;
-             tmp=p4set;
             audio.PlayOneShot(navSound);
-             p4set = SelectPlayer(tmp, -1); }
+            p4set = SelectPlayer(p4set, -1); }
         
         if (GUI.Button(new Rect(735, 490, 35, 40), "", "rbutton")){ 
-             int tmp=0;
-             tmp=p4set;
             audio.PlayOneShot(navSound);
-            p4set = SelectPlayer(tmp, 1); }
+            p4set = SelectPlayer(p4set, 1); }
         
         // Picks the lowest numbered seat whose value is above 0 as the first turn; if all four are
         // 0, gTurn keeps its previous value and no level is loaded when that is still 0.
@@ -123,13 +107,13 @@ public class setup : MonoBehaviour
     }
 
     /// <summary>
-    /// Steps a seat value by b and wraps it inside 0 to 2: 2 plus 1 gives 0 and 0 minus 1 gives 2.
+    /// Steps a seat value by step and wraps it inside 0 to 2: 2 plus 1 gives 0 and 0 minus 1 gives 2.
     /// </summary>
-    public int SelectPlayer(int a, int b)
+    public int SelectPlayer(int seatValue, int step)
     {
-        a = a + b;
-        if (a > 2) a = 0; 
-        if (a < 0) a = 2;
-        return a;
+        seatValue = seatValue + step;
+        if (seatValue > 2) seatValue = 0; 
+        if (seatValue < 0) seatValue = 2;
+        return seatValue;
     }    
 }
