@@ -175,28 +175,28 @@ public class BuyHintPopup : CFHSingleton<BuyHintPopup> {
 	public static void ShowMessageBox(string title, string line1, string line2, string line3, CFHMessageBoxButtons buttons, Action<GUIButton, CFHMessageBoxResult> completed){
 		SoundManager.PlaySoundFx(null, "MessageBoxOpen");
 		// Without an instance, only a warning is logged and completed is never called.
-		if(CFHSingleton<BuyHintPopup>.SharedInstance != null){
-			CFHSingleton<BuyHintPopup>.SharedInstance.currentButtonsSetting = buttons;
+		if(SharedInstance != null){
+			SharedInstance.currentButtonsSetting = buttons;
 			switch(buttons){
 			case CFHMessageBoxButtons.OkCancel:
-				CFHSingleton<BuyHintPopup>.SharedInstance.SetButtons(new string[]{"Ok", "Cancel"});
+				SharedInstance.SetButtons(new string[]{"Ok", "Cancel"});
 				break;
 			case CFHMessageBoxButtons.YesNo:
-				CFHSingleton<BuyHintPopup>.SharedInstance.SetButtons(new string[]{"Yes", "No"});
+				SharedInstance.SetButtons(new string[]{"Yes", "No"});
 				break;
 			case CFHMessageBoxButtons.Ok:
-				CFHSingleton<BuyHintPopup>.SharedInstance.SetButtons(new string[]{"Ok"});
+				SharedInstance.SetButtons(new string[]{"Ok"});
 				break;
 			case CFHMessageBoxButtons.Close:
-				CFHSingleton<BuyHintPopup>.SharedInstance.SetButtons(new string[]{"Close"});
+				SharedInstance.SetButtons(new string[]{"Close"});
 				break;
 			}
-			CFHSingleton<BuyHintPopup>.SharedInstance.title.text = title;
-			CFHSingleton<BuyHintPopup>.SharedInstance.body.text = line1;
-			CFHSingleton<BuyHintPopup>.SharedInstance.body2.text = line2;
-			CFHSingleton<BuyHintPopup>.SharedInstance.body3.text = line3;
-			CFHSingleton<BuyHintPopup>.SharedInstance.IsOpen = true; 
-			CFHSingleton<BuyHintPopup>.SharedInstance._currentCompletedCallback = completed;
+			SharedInstance.title.text = title;
+			SharedInstance.body.text = line1;
+			SharedInstance.body2.text = line2;
+			SharedInstance.body3.text = line3;
+			SharedInstance.IsOpen = true; 
+			SharedInstance._currentCompletedCallback = completed;
 		} else {
 			Debug.LogWarning("Can't show MessageBox until add MessageBoxManager in the scene.");
 		}

@@ -12,10 +12,10 @@ public abstract class CFHSingleton<T> : MonoBehaviour where T : CFHSingleton<T>
     {
         get
         {
-            if (CFHSingleton<T>.m_Instance == null)
+            if (m_Instance == null)
             {
-                CFHSingleton<T>.m_Instance = FindObjectOfType( typeof( T ) ) as T;
-                if (CFHSingleton<T>.m_Instance == null)
+                m_Instance = FindObjectOfType( typeof( T ) ) as T;
+                if (m_Instance == null)
                 {
                     // The prefab must sit in Resources under the type's full name.
                     Object prefab = Resources.Load(typeof (T).ToString());
@@ -24,29 +24,29 @@ public abstract class CFHSingleton<T> : MonoBehaviour where T : CFHSingleton<T>
                     {
                         GameObject go = Instantiate(prefab) as GameObject;
                         
-                        CFHSingleton<T>.m_Instance = go.GetComponent<T>();
+                        m_Instance = go.GetComponent<T>();
                     }
                 }
-                if (CFHSingleton<T>.m_Instance == null)
+                if (m_Instance == null)
                 {
-                    CFHSingleton<T>.m_Instance = new GameObject("Singleton of " + typeof(T).ToString(), typeof(T)).GetComponent<T>();
+                    m_Instance = new GameObject("Singleton of " + typeof(T).ToString(), typeof(T)).GetComponent<T>();
                     // Init runs only for instances made from an empty GameObject, not for found or
                     // prefab ones.
-                    CFHSingleton<T>.m_Instance.Init();
+                    m_Instance.Init();
                 }
                 // Whatever instance is found or made persists across scene loads.
-                DontDestroyOnLoad(CFHSingleton<T>.m_Instance.gameObject);
+                DontDestroyOnLoad(m_Instance.gameObject);
             }
-            return CFHSingleton<T>.m_Instance;
+            return m_Instance;
         }
     }
 
     private void Awake()
     {
         // The first instance to wake claims the slot; later copies stay but are not returned.
-        if (CFHSingleton<T>.m_Instance == null)
+        if (m_Instance == null)
         {
-            CFHSingleton<T>.m_Instance = this as T;
+            m_Instance = this as T;
         }
         OnAwakeOverride();
     }
@@ -93,6 +93,6 @@ public abstract class CFHSingleton<T> : MonoBehaviour where T : CFHSingleton<T>
     private void OnApplicationQuit()
     {
         // Cleared on quit so the getter does not rebuild an instance during shutdown.
-        CFHSingleton<T>.m_Instance = null;
+        m_Instance = null;
     }
 }

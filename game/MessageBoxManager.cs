@@ -42,7 +42,7 @@ public class MessageBoxManager : CFHSingleton<MessageBoxManager>
 	/// </summary>
 	public static MessageBoxManager Instance
 	{
-		get { return CFHSingleton<MessageBoxManager>.SharedInstance; }
+		get { return SharedInstance; }
 	}
 	#endregion
 
@@ -173,9 +173,9 @@ public class MessageBoxManager : CFHSingleton<MessageBoxManager>
 	/// </summary>
 	public static bool HandleBackButton()
 	{
-		if (CFHSingleton<MessageBoxManager>.SharedInstance.IsOpen)
+		if (SharedInstance.IsOpen)
 		{
-			CFHSingleton<MessageBoxManager>.SharedInstance.messageBox.Dismiss();
+			SharedInstance.messageBox.Dismiss();
 			return true;
 		}
 		return false;

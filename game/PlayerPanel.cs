@@ -255,7 +255,7 @@ public class PlayerPanel : MonoBehaviour {
   /// Reports last activity online; the response is ignored.
   /// </summary>
   void CheckInOnline(CFHPlayer player) {
-    PuzzleBank pb = CFHSingleton<PuzzleBank>.SharedInstance;
+    PuzzleBank pb = PuzzleBank.SharedInstance;
     pb.UpdatePlayerLastActive(player, (ServiceResponse<PlayerDevice> result) => {
       return;
     });
@@ -267,7 +267,7 @@ public class PlayerPanel : MonoBehaviour {
   /// first returned player is copied into the local player and saved.
   /// </summary>
   IEnumerator RetrievedRegisteredPlayerInfoCoRo() {
-    PuzzleBank pb = CFHSingleton<PuzzleBank>.SharedInstance;
+    PuzzleBank pb = PuzzleBank.SharedInstance;
 
     bool namesRetrieved = false;
     bool errorOccured = false;
@@ -480,7 +480,7 @@ public class PlayerPanel : MonoBehaviour {
     player.gamertag = gamerTag;
     player.Password = passcode;
 
-    PuzzleBank pb = CFHSingleton<PuzzleBank>.SharedInstance;
+    PuzzleBank pb = PuzzleBank.SharedInstance;
 
     if (pb != null) {
       ShowProgressText(nameSubmissionStatusStrings, 1, int.MaxValue);

@@ -1005,7 +1005,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 		{
 		// The coroutine needs a MonoBehaviour host, so it runs on the shared singleton even though
 		// this method is static.
-		CFHSingleton<PuzzleBank>.SharedInstance.StartCoroutine(UpdateCommonLiveTileCoro(thumbnail));
+		SharedInstance.StartCoroutine(UpdateCommonLiveTileCoro(thumbnail));
 		}
 
 	static IEnumerator UpdateCommonLiveTileCoro(Thumbnail thumbnail)

@@ -121,7 +121,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
                     if (CFHPlayer.SharedInstance.IsRegisteredOnline())
                     {
                         ProgressIndicator.Show("Deleting player profile...");
-                        var bank = CFHSingleton<PuzzleBank>.SharedInstance;
+                        var bank = PuzzleBank.SharedInstance;
                         var parameters = new Dictionary<string, string>();
                         parameters.Add("playerid", CFHPlayer.SharedInstance.Id);
                         parameters.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
@@ -180,7 +180,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
             // the request fails.
             CFHPlayer.SharedInstance.Save();
             //Check against cloud
-            var bank = CFHSingleton<PuzzleBank>.SharedInstance;
+            var bank = PuzzleBank.SharedInstance;
             //Show UI Progress..
             ProgressIndicator.Show("Signing in...");
             // Sign-in goes through AddPlayer, like register and update; a duplicate status here is
@@ -241,7 +241,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
 			CFHPlayer.SharedInstance.Save();
 			
 			//Check against cloud
-			var bank = CFHSingleton<PuzzleBank>.SharedInstance;
+			var bank = PuzzleBank.SharedInstance;
 
 			//Show UI Progress..
             ProgressIndicator.Show(isRegister ? "Registering account..." : "Updating account info...");
@@ -284,7 +284,7 @@ public class PuzzleBankAccountPanel : MonoBehaviour
 	/// </summary>
 	private void CheckInOnline(CFHPlayer player)
 	{
-		var bank = CFHSingleton<PuzzleBank>.SharedInstance;
+		var bank = PuzzleBank.SharedInstance;
 		bank.UpdatePlayerLastActive(player, result => { });
 	}
 

@@ -348,7 +348,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
 
         // The coroutine runs to its first yield inside StartCoroutine, so the file is written and
         // the callback fires before this returns.
-        CFHSingleton<ScreenshotTool>.SharedInstance.StartCoroutine(ScreenshotTool.SaveMostRecentScreenshotToFileCoro(absoluteFilePath, bytes, completedCallback));
+        SharedInstance.StartCoroutine(ScreenshotTool.SaveMostRecentScreenshotToFileCoro(absoluteFilePath, bytes, completedCallback));
     }
 
     /// <summary>
@@ -390,7 +390,7 @@ public class ScreenshotTool : CFHSingleton<ScreenshotTool>
             UnityEngine.Object.Destroy(tempTexture);
         }
 
-        CFHSingleton<ScreenshotTool>.SharedInstance.StartCoroutine(ScreenshotTool.SaveMostRecentScreenshotToFileCoro(absoluteFilePath, overridedBytes, completedCallback));
+        SharedInstance.StartCoroutine(ScreenshotTool.SaveMostRecentScreenshotToFileCoro(absoluteFilePath, overridedBytes, completedCallback));
     }
 
     public static IEnumerator SaveMostRecentScreenshotToFileCoro(string absoluteFilePath, byte[] data, Action<bool, string> completedCallback)
