@@ -126,69 +126,52 @@ public class GameSetupScene : SceneBase {
 		GUI.Label(new Rect(70, 490, 165, 40), pstatus[p1set], "info");
 		GUI.Label(new Rect(565, 490, 165, 40), pstatus[p4set], "info");
 		
-		int temp;
 		if (GUI.Button(new Rect(95, 192, 35, 40), string.Empty, "lbutton")) { 
-			temp = p2set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p2set = SelectPlayer(temp, -1);
+			p2set = SelectPlayer(p2set, -1);
 		}
 		
 		if (GUI.Button(new Rect(305, 192, 35, 40), string.Empty, "rbutton")) { 
-			temp = p2set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p2set = SelectPlayer(temp, 1);
+			p2set = SelectPlayer(p2set, 1);
 		}
 		
 		if (GUI.Button(new Rect(30, 490, 35, 40), string.Empty, "lbutton")) {
-			temp = p1set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p1set = SelectPlayer(temp, -1);
+			p1set = SelectPlayer(p1set, -1);
 		}
 		
 		if (GUI.Button(new Rect(240, 490, 35, 40), string.Empty, "rbutton")) { 
-			temp = p1set; 
-			
 			audio.PlayOneShot(navSound);
 			
-			p1set = SelectPlayer(temp, 1);
+			p1set = SelectPlayer(p1set, 1);
 		}
 		
 		if (GUI.Button(new Rect(448, 192, 35, 40), string.Empty, "lbutton")) { 
-			temp = p3set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p3set = SelectPlayer(temp, -1);
+			p3set = SelectPlayer(p3set, -1);
 		}
 		
 		if (GUI.Button(new Rect(660, 192, 35, 40), string.Empty, "rbutton")) { 
-			temp = p3set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p3set = SelectPlayer(temp, 1);
+			p3set = SelectPlayer(p3set, 1);
 		}
 		
 		if (GUI.Button(new Rect(525, 490, 35, 40), string.Empty, "lbutton")) {
-			temp = p4set; 
-			
 			audio.PlayOneShot(navSound);
 			
-			p4set = SelectPlayer(temp, -1);
+			p4set = SelectPlayer(p4set, -1);
 		}
 		
 		if (GUI.Button(new Rect(735, 490, 35, 40), string.Empty, "rbutton")) {
-			temp = p4set; 
-			
 			audio.PlayOneShot(navSound);
 			
-			p4set = SelectPlayer(temp, 1);
+			p4set = SelectPlayer(p4set, 1);
 		}
 		
 		// The first colour that is not off gets the first turn. If every colour is off, gTurn
@@ -258,39 +241,30 @@ public class GameSetupScene : SceneBase {
 			return;
 		}
 		
-		int temp;
 		if (GUI.Button(new Rect(585, 210, 170, 250), string.Empty, "monsterbutton")) { 
-			temp = p2set;
-
 			audio.PlayOneShot(navSound);
 
 			// Player 2 cycles backwards (for example 1 to 0 to 2) while the other colours cycle
 			// forwards.
-			p2set = SelectPlayer(temp, -1);
+			p2set = SelectPlayer(p2set, -1);
 		}
 		
 		if (GUI.Button(new Rect(45, 210, 170, 250), string.Empty, "monsterbutton")) {
-			temp = p1set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p1set = SelectPlayer(temp, 1);
+			p1set = SelectPlayer(p1set, 1);
 		}
 		
 		if (GUI.Button(new Rect(225, 210, 170, 250), string.Empty, "monsterbutton")) {
-			temp = p3set;
-			
 			audio.PlayOneShot(navSound);
 			
-			p3set = SelectPlayer(temp, 1);
+			p3set = SelectPlayer(p3set, 1);
 		}
 		
 		if (GUI.Button(new Rect(405, 210, 170, 250), string.Empty, "monsterbutton")) {
-			temp = p4set; 
-			
 			audio.PlayOneShot(navSound);
 			
-			p4set = SelectPlayer(temp, 1);
+			p4set = SelectPlayer(p4set, 1);
 		}
 		
 		int playerCount = 0;
@@ -366,22 +340,22 @@ public class GameSetupScene : SceneBase {
 	}
 	
 	/// <summary>
-	/// Steps the mode by b and wraps it within 0 to 2, so 2 + 1 becomes 0 and 0 - 1 becomes 2.
+	/// Steps the mode by step and wraps it within 0 to 2, so 2 + 1 becomes 0 and 0 - 1 becomes 2.
 	/// </summary>
-	int SelectPlayer(int a, int b){
-		a += b;
+	int SelectPlayer(int mode, int step){
+		mode += step;
 		
 		// 0 | 1 | 2
 		// NONE | HUMAN | COMPUTER
 		
-		if (a > 2) {
-			a = 0;
+		if (mode > 2) {
+			mode = 0;
 		}
 		
-		if (a < 0) {
-			a = 2;
+		if (mode < 0) {
+			mode = 2;
 		}
 		
-		return a;
+		return mode;
 	}
 }
