@@ -267,7 +267,7 @@ public class BuyHintPopup : CFHSingleton<BuyHintPopup> {
 		ProgressIndicator.Hide();
 
 		if(isAdPlayed) {
-			Unibiller.CreditBalance(incentiveName, (decimal)incentiveAmount);
+			Unibiller.CreditBalance(incentiveName, incentiveAmount);
 			MessageBoxManager.ShowMessageBox("Congratulations!", string.Format("You've just earned {0} {1}.", incentiveAmount, incentiveDisplayString), "Thanks and enjoy!", string.Empty, CFHMessageBoxButtons.Close, null);
 		} else {
 			try {
@@ -285,7 +285,7 @@ public class BuyHintPopup : CFHSingleton<BuyHintPopup> {
 						lastFailedVideoAd = DateTime.MinValue;
 
 						//once reach 10 times, give incentive
-						Unibiller.CreditBalance(incentiveName, (decimal)(incentiveAmount * 2));
+						Unibiller.CreditBalance(incentiveName, incentiveAmount * 2);
 					}
 				}
 			} catch(Exception) {}

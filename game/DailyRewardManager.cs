@@ -18,8 +18,6 @@ public class DailyRewardManager : CFHSingleton<DailyRewardManager>
 
 	public void Reset()
 	{
-		List<DailyRewardInfo> availableRewards = new List<DailyRewardInfo>();
-
 		for (int i = 0; i < settings.Rewards.Count; ++i)
 		{
 			DailyRewardInfo rewardInfo = settings.Rewards[i];

@@ -18,7 +18,6 @@ public class FacebookContext
 			PreSignInData = preSignInData,
 		};
 		
-		string json = GA_MiniJSON.JsonEncode(obj);
-		return json;
+		return GA_MiniJSON.JsonEncode(obj);
 	}
 }

@@ -191,15 +191,12 @@ public class GUIButton : GUIControl
 		
 		processingInput = true;
 
-		bool ret = false;
 		if(acceptFocus)
 			GUIInputManager.Focus(this);
 
 		if(SoundManager.Instance!=null && !string.IsNullOrEmpty(ClickSound))
 			SoundManager.PlaySoundFx(null, ClickSound);
 
-		ret = true;
-		
 		if (showAnimation)
 		{
 			if(raiseCommandBeforeAnimate)
@@ -216,7 +213,7 @@ public class GUIButton : GUIControl
 			processingInput = false;
 		}
 
-		return ret;
+		return true;
 	}
 
 	private void RaiseCommands()

@@ -80,10 +80,6 @@ public class Piece1 : MonoBehaviour {
 
 	float lookAtSpeed = 2f;
 
-	static Dictionary<string, int> dt;
-	
-	static Dictionary<string, int> du;
-
 	void Start() {
 
 		gameScript = GameObject.Find("game").GetComponent<GameBoardScene>();
@@ -528,10 +524,10 @@ public class Piece1 : MonoBehaviour {
 		}
 	}
 	
-	void EatPiece(int a, int b){
+	void EatPiece(int player, int field){
 		string tn = "";
 		
-		switch (a) {
+		switch (player) {
 		case 1: tn = "P1"; break;
 		case 2: tn = "P2"; break;
 		case 3: tn = "P3"; break;
@@ -544,7 +540,7 @@ public class Piece1 : MonoBehaviour {
 		foreach (GameObject ent in e) {
 			int efs = ent.GetComponent<Piece1>().cField;
 			
-			if (efs == b) {
+			if (efs == field) {
 				ent.GetComponent<Piece1>().cField = 0;
 				ent.GetComponent<Piece1>().road = 0;
 				ent.GetComponent<Piece1>().nearHome = false;
@@ -553,7 +549,7 @@ public class Piece1 : MonoBehaviour {
 				int j = ent.GetComponent<Piece1>().baseField;
 				string baseFieldSlotName;
 
-				switch (a) {
+				switch (player) {
 				case 1: baseFieldSlotName = gameScript.p1base[j]; break;
 				case 2: baseFieldSlotName = gameScript.p2base[j]; break;
 				case 3: baseFieldSlotName = gameScript.p3base[j]; break;
@@ -622,12 +618,12 @@ public class Piece1 : MonoBehaviour {
 		
 	}
 	
-	void CheckThrowNo(int a) {
+	void CheckThrowNo(int player) {
 		
 		int r = 0;
 		string tn = "";
 
-		switch (a) {
+		switch (player) {
 		case 1: tn = "P1"; break;
 		case 2: tn = "P2"; break;
 		case 3: tn = "P3"; break;
@@ -691,8 +687,7 @@ public class Piece1 : MonoBehaviour {
 	}
 
 	int GetCPUHouseDist(){
-		int dist = roadEnd - road;
-		return dist;
+		return roadEnd - road;
 	}
 	
 	public bool CanCPUEat() {

@@ -110,8 +110,6 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 	
 	public string testNFCReceivedLevelData;
 
-	static Dictionary<string, int> eh;
-
 	/// <summary>
 	/// Init must run before any request: every coroutine builds its client from ApplicationSecret
 	/// and several requests send ApplicationId as "appid".
