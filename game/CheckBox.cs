@@ -27,13 +27,10 @@ public class CheckBox : GUIButton
     {
         if (!string.IsNullOrEmpty(SettingKeyName))
         {
-            bool isChecked = IsChecked;
-            var found = PlayerPrefs.HasKey(SettingKeyName);
-            if (found)
+            if (PlayerPrefs.HasKey(SettingKeyName))
             {
-                isChecked = PlayerPrefs.GetInt(SettingKeyName) != 0 ? true : false;
                 // override editor setting
-                _isChecked = IsChecked = isChecked;
+                _isChecked = IsChecked = PlayerPrefs.GetInt(SettingKeyName) != 0;
             }
         }
     }

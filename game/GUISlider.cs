@@ -31,12 +31,9 @@ public class GUISlider : GUIControl
 	{
 		if(!string.IsNullOrEmpty(SettingKeyName))
 		{
-			float val = value;
-			bool hasKey = PlayerPrefs.HasKey(SettingKeyName);
-			if(hasKey)
+			if(PlayerPrefs.HasKey(SettingKeyName))
 			{
-				val = PlayerPrefs.GetFloat(SettingKeyName);
-				_oldVal = value = val;
+				_oldVal = value = PlayerPrefs.GetFloat(SettingKeyName);
 			}
 		}
 		else

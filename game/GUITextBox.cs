@@ -171,11 +171,10 @@ public class GUITextBox : GUIControl
         // Blocks re-entry while Focus runs, since Focus can call back into this control.
         processingInput = true;
 
-        bool result = false;
         GUIInputManager.Focus(this);
         processingInput = false;
 
-        return result;
+        return false;
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ public class GlobalInputManager : MonoBehaviour
         inputPos = Camera.main.ScreenToWorldPoint(GetInputPosition());
         inputPos.z = 0;
         // A zero direction makes this a test of colliders at inputPos itself.
-        hit = Physics2D.Raycast(inputPos, new Vector2(0f, 0f), 0.1f, (int)inputLayerMask);
+        hit = Physics2D.Raycast(inputPos, new Vector2(0f, 0f), 0.1f, inputLayerMask);
 
         if (suppressDuration <= 0)
         {

@@ -160,7 +160,7 @@ public class OnlineLevelButton : MonoBehaviour
         {
             if (result.Status == ServiceResponseStatus.Success)
             {
-                if ((bool)result.Data.Succeeded)
+                if (result.Data.Succeeded)
                 {
                     pd.Likes = result.Data.NewCount;
                     // Sent upwards so the owning entry re-reads Likes from its own data context.

@@ -490,12 +490,12 @@ public class PlayerPanel : MonoBehaviour {
 
         if (result.Status == ServiceResponseStatus.OK) {
 
-          CFHPlayer giantPlayer = result.Data;
+          CFHPlayer registeredPlayer = result.Data;
           if (CFHPlayer.SharedInstance == null) {
             CFHPlayer.CreateNewPlayer();
           }
 
-          CFHPlayer.SharedInstance.CopyDataFrom(giantPlayer);
+          CFHPlayer.SharedInstance.CopyDataFrom(registeredPlayer);
           CFHPlayer.SharedInstance.Save();
 
           //Enable self introduction stuff at the world level

@@ -175,7 +175,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 		
 	public void CreateApp(string adminToken, string appName, Action<ServiceResponse<PuzzleApp>> callback)
 		{
-		base.StartCoroutine(CreateAppCoRo(adminToken, appName, callback));
+		StartCoroutine(CreateAppCoRo(adminToken, appName, callback));
 		}
 
 	/// <summary>
@@ -215,7 +215,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public void AddPuzzle(PuzzleData puzzleData, byte[] thumbnailData, Action<ServiceResponse<PuzzleData>> callback)
 		{
-		base.StartCoroutine(AddPuzzleCoRo(puzzleData, thumbnailData, callback));
+		StartCoroutine(AddPuzzleCoRo(puzzleData, thumbnailData, callback));
 		}
 
 	private IEnumerator AddPuzzleCoRo(PuzzleData puzzleData, byte[] thumbnailData, Action<ServiceResponse<PuzzleData>> callback)
@@ -273,11 +273,11 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 		// and an optional secret code changed through a custom API.
 		if (newPlayer.Id == null)
 			{
-			base.StartCoroutine(AddPlayerCoRo(newPlayer, callback));
+			StartCoroutine(AddPlayerCoRo(newPlayer, callback));
 			}
 		else
 			{
-			base.StartCoroutine(UpdatePlayerCoRo(newPlayer, callback));
+			StartCoroutine(UpdatePlayerCoRo(newPlayer, callback));
 			}
 		}
 
@@ -368,7 +368,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 	
 	public bool UpdatePlayerLastActive(CFHPlayer player, Action<ServiceResponse<PlayerDevice>> callback)
 		{
-		base.StartCoroutine(UpdatePlayerLastActiveCoRo(player, callback));
+		StartCoroutine(UpdatePlayerLastActiveCoRo(player, callback));
 		return true;
 		}
 
@@ -422,7 +422,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public bool RemoveDevices(Action<ServiceResponse<SimpleBoolResult>> callback)
 		{
-		base.StartCoroutine(RemoveDevicesCoro(callback));
+		StartCoroutine(RemoveDevicesCoro(callback));
 		return true;
 		}
 
@@ -468,7 +468,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public void IncrementDownloadCount(PuzzleData puzzleData, string playerId, Action<ServiceResponse<IncrementDownloadCountResult>> callback)
 		{
-		base.StartCoroutine(IncrementDownloadCountCoRo(puzzleData, playerId, callback));
+		StartCoroutine(IncrementDownloadCountCoRo(puzzleData, playerId, callback));
 		}
 
 	private IEnumerator IncrementDownloadCountCoRo(PuzzleData puzzleData, string playerId, Action<ServiceResponse<IncrementDownloadCountResult>> callback)
@@ -513,7 +513,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public void CustomAPI(string apiName, Dictionary<string, string> apiParams, Action<ServiceResponse<string>> callback)
 		{
-		base.StartCoroutine(CustomAPICoRo(apiName, apiParams, callback));
+		StartCoroutine(CustomAPICoRo(apiName, apiParams, callback));
 		}
 
 	private IEnumerator CustomAPICoRo(string apiName, Dictionary<string, string> apiParams, Action<ServiceResponse<string>> callback)
@@ -552,7 +552,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public void LikePuzzle(PuzzleData puzzleData, string playerId, Action<ServiceResponse<PuzzleLikeResult>> callback)
 		{
-		base.StartCoroutine(LikePuzzleCoRo(puzzleData, playerId, callback));
+		StartCoroutine(LikePuzzleCoRo(puzzleData, playerId, callback));
 		}
 
 	private IEnumerator LikePuzzleCoRo(PuzzleData puzzleData, string playerId, Action<ServiceResponse<PuzzleLikeResult>> callback)
@@ -595,7 +595,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public void RedeemPromoCode(string promoCode, string playerId, Action<ServiceResponse<PromoData>> callback)
 		{
-		base.StartCoroutine(RedeemPromoCodeCoro(promoCode, playerId, callback));
+		StartCoroutine(RedeemPromoCodeCoro(promoCode, playerId, callback));
 		}
 
 	private IEnumerator RedeemPromoCodeCoro(string promoCode, string playerId, Action<ServiceResponse<PromoData>> callback)
@@ -684,7 +684,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public bool DownloadMostPopularPuzzles(int count, Action<ServiceResponse<List<PuzzleData>>> callback)
 		{
-		base.StartCoroutine(DownloadMostPopularPuzzlesCoRo(count, callback));
+		StartCoroutine(DownloadMostPopularPuzzlesCoRo(count, callback));
 		return true;
 		}
 
@@ -732,7 +732,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public bool DownloadPuzzles(string apiName, int start, int count, Action<ServiceResponse<List<PuzzleData>>> callback)
 		{
-		base.StartCoroutine(DownloadPuzzlesCoRo(apiName, start, count, callback));
+		StartCoroutine(DownloadPuzzlesCoRo(apiName, start, count, callback));
 		return true;
 		}
 
@@ -777,7 +777,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 
 	public bool GetDeviceRegisteredUsers(Action<ServiceResponse<List<PlayerDevice>>> callback)
 		{
-		base.StartCoroutine(GetDeviceRegisteredUsersCoRo(callback));
+		StartCoroutine(GetDeviceRegisteredUsersCoRo(callback));
 		return true;
 		}
 
@@ -825,7 +825,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 								float latitude = 0, float longitude = 0, int countryCode = 0, Action<ServiceResponse<SimpleBoolResult>> callback = null)
 		{
 		// The callback may be left out; the score is sent all the same.
-		base.StartCoroutine(SubmitScoreCoro(playerId, gameSession, boardName, score1, score2, score3, latitude, longitude, countryCode, callback));
+		StartCoroutine(SubmitScoreCoro(playerId, gameSession, boardName, score1, score2, score3, latitude, longitude, countryCode, callback));
 		return true;
 		}
 
@@ -874,7 +874,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 	public bool GetLeaderboard(int gameSession = 0, string boardName = "", int start = 0, int count = 100, 
 								string playerId = null, Action<ServiceResponse<List<Leaderboard>>> callback = null)
 		{
-		base.StartCoroutine(GetLeaderboardCoro(gameSession, boardName, start, count, playerId, callback));
+		StartCoroutine(GetLeaderboardCoro(gameSession, boardName, start, count, playerId, callback));
 		return true;
 		}
 
@@ -992,7 +992,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 			SmallBackgroundImage = new System.Uri(@"Assets/Tiles/FlipCycleTileSmall.png", UriKind.Relative),
 			CycleImages = images,
 			};
-		((BradaVik.ShellTileData)cycleTileData).Title = "Skate Quest";
+		cycleTileData.Title = "Skate Quest";
 
 		// The tile link carries the tile id and a redirect to PackMenu, with LaunchedFromTile
 		// marking this as a launch from the tile.
@@ -1077,7 +1077,7 @@ public class PuzzleBank: CFHSingleton<PuzzleBank>
 			SmallBackgroundImage = new System.Uri(@"Assets/Tiles/FlipCycleTileSmall.png", UriKind.Relative),
 			CycleImages = images,
 			};
-		((BradaVik.ShellTileData)cycleTileData).Title = "Skate Quest";
+		cycleTileData.Title = "Skate Quest";
 
 		// Updating passes SceneParams=none, unlike creation, so a launch from an updated tile is
 		// not marked as coming from the tile.
