@@ -138,7 +138,6 @@ public class ListView: GUIControl
 		itemsPosition = new float[newSource.Count + 1];
 
 		int index = 0;
-		float posOffset = 0;
 
 		contentRect=new Rect();
 

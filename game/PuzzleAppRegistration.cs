@@ -39,20 +39,13 @@ public class PuzzleAppRegistration : MonoBehaviour
 	
 	void OnGUI()
 	{
-		Vector2 middleSpot = new Vector2(Screen.width/2, 0);
-		
-		float halfWidth = Screen.width/2.0f;
 		float halfHeight = Screen.height/2.0f;
 		
 		// Frame size scales with the screen and guiScale, e.g. 1280 wide at scale 1.5 gives 1280 ×
 		// 3/5 × 1.5 = 1152, so frameX is (1280 − 1152) / 2 = 64.
 		float frameWidth = Screen.width * 3.0f/5.0f * guiScale;
-		float frameHeight = Screen.height * 3.0f/4.0f * guiScale;
 		
 		float frameX = (Screen.width - frameWidth) / 2.0f;
-		float frameY = (Screen.width - frameHeight) / 2.0f;
-		
-		Vector2 lineStart = new Vector2(halfWidth, halfHeight);
 
 		// Each style is copied from its skin's label while that skin is active. The skin is
 		// swapped before copying the field and button styles.

@@ -156,11 +156,10 @@ public class PuzzleBankAccountPanel : MonoBehaviour
         SettingsManager.DeletePlayerInfo();
         MessageBoxManager.ShowMessageBox("Success", "Player info deleted.", string.Empty, string.Empty, CFHMessageBoxButtons.Close);
         this.gamerTagTextbox.defaultText = "Enter name";
-        // The chained assignment empties the text box and input field together; emptyText itself
-        // is not read.
-        var emptyText = this.gamerTagTextbox.Text = this.gamerTagInputField.text = string.Empty;
+        // The chained assignment empties the text box and input field together.
+        this.gamerTagTextbox.Text = this.gamerTagInputField.text = string.Empty;
         this.passwordTextbox.defaultText = "Enter passcode";
-        emptyText = this.passwordTextbox.Text = this.passwordInputField.text = string.Empty;
+        this.passwordTextbox.Text = this.passwordInputField.text = string.Empty;
     }
 
     /// <summary>
@@ -217,18 +216,18 @@ public class PuzzleBankAccountPanel : MonoBehaviour
 
     private void OnCFHPlayerProfileRegisterButtonClicked(GUIButton button)
     {
-        this.UdpateOrRegisterHelper(true);
+        this.UpdateOrRegisterHelper(true);
     }
     private void OnCFHPlayerProfileUpdateButtonClicked(GUIButton button)
     {
-        this.UdpateOrRegisterHelper(false);
+        this.UpdateOrRegisterHelper(false);
     }
 
     /// <summary>
     /// Shared by register and update; isRegister changes only the progress text and the success
     /// message.
     /// </summary>
-    private void  UdpateOrRegisterHelper( bool isRegister )
+    private void  UpdateOrRegisterHelper( bool isRegister )
     {
         var tag = this.useUGUIForInput ? this.gamerTagInputField.text.Trim() : this.gamerTagTextbox.Text.Trim();
         if (!string.IsNullOrEmpty(tag))
