@@ -51,12 +51,12 @@ public class DailyRewardUI : MonoBehaviour
 			new System.Collections.Generic.List<string>(){ "claim", "no thanks" }, 
 			(bttn, res) =>
 			{
-				if (res == CFHMessageBoxResult.CustomButton1)
+				if (res == CFHMessageBoxResult.Custom1)
 				{
 					rewards[0].ResetLastRewardTime();
 					IAPManager.SharedInstance.CreditBalance(rewards[0].Currency, rewards[0].Amount);
 				}
-				else if (res == CFHMessageBoxResult.CustomButton2)
+				else if (res == CFHMessageBoxResult.Custom2)
 				{
 					// Declining also restarts the interval, so the offer is not repeated until it
 					// elapses.

@@ -27,9 +27,7 @@ public enum CFHMessageBoxResult
    Custom1,
    Custom2,
    Custom3,
-   Custom4,
-   CustomButton1 = Custom1,
-   CustomButton2 = Custom2
+   Custom4
 }
 
 [ExecuteInEditMode]

@@ -308,7 +308,7 @@ public class MostDownloadLevelsScene : MonoBehaviour
 
 				HideProgessUI();
 
-				if (result.Status == ServiceResponseStatus.Ok)
+				if (result.Status == ServiceResponseStatus.Success)
 				{
 					if (result.Data == null || result.Data.Count == 0)
 					{

@@ -273,7 +273,7 @@ public class PlayerPanel : MonoBehaviour {
     bool errorOccured = false;
     List<PlayerDevice> registeredUsers = new List<PlayerDevice>();
     pb.GetDeviceRegisteredUsers((ServiceResponse<List<PlayerDevice>> result) => {
-      if (result.Status == ServiceResponseStatus.OK) {
+      if (result.Status == ServiceResponseStatus.Success) {
         if (result.Data != null && result.Data.Count > 0) {
           registeredUsers.AddRange(result.Data);
         }
@@ -488,7 +488,7 @@ public class PlayerPanel : MonoBehaviour {
       pb.AddPlayer(player, (ServiceResponse<CFHPlayer> result) => {
         HideProgressText();
 
-        if (result.Status == ServiceResponseStatus.OK) {
+        if (result.Status == ServiceResponseStatus.Success) {
 
           CFHPlayer registeredPlayer = result.Data;
           if (CFHPlayer.SharedInstance == null) {

@@ -107,7 +107,7 @@ public class PuzzleAppRegistration : MonoBehaviour
                 // failure re-enable the button.
                 registering = false;
                 ProgressIndicator.Hide();
-                if (response.Status == ServiceResponseStatus.Ok)
+                if (response.Status == ServiceResponseStatus.Success)
                 {
                     MessageBoxManager.ShowMessageBox("Success",
                         "New app is created",

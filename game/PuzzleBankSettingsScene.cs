@@ -24,7 +24,7 @@ public class PuzzleBankSettingsScene : MonoBehaviour
         bank.CreateApp(string.Empty, "KnoxsRoom", delegate(ServiceResponse<PuzzleApp> response)
         {
             ServiceResponseStatus status = response.Status;
-            if (status != ServiceResponseStatus.Ok)
+            if (status != ServiceResponseStatus.Success)
             {
             }
             else

@@ -1,8 +1,7 @@
 namespace ValviTix.Services
 {
     /// <summary>
-    /// Outcome of a Puzzle Bank service call. OK and Ok are other names of Success that callers
-    /// read.
+    /// Outcome of a Puzzle Bank service call.
     /// </summary>
     public enum ServiceResponseStatus
     {
@@ -12,7 +11,5 @@ namespace ValviTix.Services
         ErrorUnauthorize,
         ErrorBadRequest,
         ErrorBadData,
-        OK = Success,
-        Ok = Success,
     }
 }
