@@ -13,8 +13,7 @@ public class SettingsManager : MonoBehaviour
             if (PlayerPrefs.HasKey("IsAdsEnabled"))
             {
                 // Any stored non-zero value counts as enabled; with no key, ads default to on.
-                bool enabled = PlayerPrefs.GetInt("IsAdsEnabled") != 0;
-                return enabled;
+                return PlayerPrefs.GetInt("IsAdsEnabled") != 0;
             }
 
             return true;

@@ -28,7 +28,7 @@ public class ShareLevelPanel : MonoBehaviour {
 	void Update () {
 		// Reference comparison, so a new PuzzleData object triggers a refresh even if its fields
 		// equal the old one's.
-		if ((object)_dc != (object)dataContext) {
+		if (_dc != dataContext) {
 			OnDataContextChanged(_dc, dataContext);
 		}
 	}

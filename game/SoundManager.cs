@@ -190,15 +190,13 @@ public class SoundManager : MonoBehaviour {
                         CFHMessageBoxButtons.YesNo,
                         new Action<GUIButton, CFHMessageBoxResult>((b, res) => {
                             if (res == CFHMessageBoxResult.Yes) {
-                                bool preference = true;
-                                ph.AlwaysPauseSystemBackgroundMusic = preference;
-								PauseSystemBackgroundMusic = preference;
+                                ph.AlwaysPauseSystemBackgroundMusic = true;
+								PauseSystemBackgroundMusic = true;
                                 ph.PauseSystemBackgroundMusic();
                                 PlayMusicHelper(targetAudio, soundName, volume);
                             } else {
-                                bool preference = false;
-                                ph.AlwaysPauseSystemBackgroundMusic = preference;
-								PauseSystemBackgroundMusic = preference;
+                                ph.AlwaysPauseSystemBackgroundMusic = false;
+								PauseSystemBackgroundMusic = false;
                             }
                             ph.IsSystemBackgroundMusicPreferenceOk = true;
                         }));

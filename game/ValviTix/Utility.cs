@@ -156,8 +156,7 @@ namespace ValviTix
 			string levelText = sr.ReadToEnd();
 			
 			// The whole asset text is deserialized at once into the requested type.
-			T resultObject = JsonConvert.DeserializeObject<T>(levelText);
-			return resultObject;
+			return JsonConvert.DeserializeObject<T>(levelText);
 		}
 	}
 }

@@ -283,9 +283,7 @@ namespace ValviTix.Services
 
             // Malformed JSON makes DeserializeObject throw. It is not caught here, so the
             // exception reaches whoever read SharedInstance.
-            var loadedPlayer = JsonConvert.DeserializeObject<CFHPlayer>(data);
-
-            return loadedPlayer;
+            return JsonConvert.DeserializeObject<CFHPlayer>(data);
         }
 
         /// <summary>
