@@ -150,13 +150,13 @@ public class ListView: GUIControl
 
 		foreach (var item in newSource)
 		{
-			GameObject itemTransform = GameObject.Instantiate(ListItemTemplate) as GameObject;
+			GameObject itemObject = GameObject.Instantiate(ListItemTemplate) as GameObject;
 
-			itemTransform.transform.parent = ItemsContainer.transform;
+			itemObject.transform.parent = ItemsContainer.transform;
 
-			ListItem list = itemTransform.GetComponent<ListItem>();
-			list.DataContext = item;
-			items.Add(list);
+			ListItem listItem = itemObject.GetComponent<ListItem>();
+			listItem.DataContext = item;
+			items.Add(listItem);
 			if (VariableItemsSize)
 			{
 				throw new NotImplementedException("Variable items size is not supported yet.");
@@ -166,8 +166,8 @@ public class ListView: GUIControl
 				// contentRect.yMin is the running bottom edge of the content; it gets lower by one
 				// item height for every entry.
 				float pos = contentRect.yMin;
-				list.SetSize(FixedItemSize);
-				list.SetPosition(0, pos);
+				listItem.SetSize(FixedItemSize);
+				listItem.SetPosition(0, pos);
 				contentRect.yMin -= FixedItemSize.y;
 				itemsPosition[index] = pos;
 			}
@@ -530,21 +530,21 @@ public class ListView: GUIControl
 		{
 			if (items != null)
 			{
-				foreach (ListItem routeItem in items)
+				foreach (ListItem listItem in items)
 				{
 					// DestroyImmediate removes the old entries at once, so they cannot be seen or
 					// hit-tested after the swap.
-					DestroyImmediate(routeItem.gameObject);
+					DestroyImmediate(listItem.gameObject);
 				}
 
 				items.Clear();
 			}
 
-			foreach (ListItem routeItem in pendingNewList)
+			foreach (ListItem listItem in pendingNewList)
 			{
 				// New entries go into ItemsContainer, which dragging and flicking move.
-				routeItem.transform.parent = ItemsContainer.transform;
-				items.Add(routeItem);
+				listItem.transform.parent = ItemsContainer.transform;
+				items.Add(listItem);
 			}
 			// The new entries are stacked by FixedItemSize, so the bottom marker moves to their end.
 			if (bottomMarker != null) bottomMarker.localPosition = new Vector3(0, -FixedItemSize.y * items.Count, 0);

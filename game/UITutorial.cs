@@ -308,7 +308,7 @@ public class UITutorial : MonoBehaviour
     /// <summary>
     /// Clears only the listed names; a tutorial key not in this list keeps its state.
     /// </summary>
-    public static void RestAllTutorialSettings()
+    public static void ResetAllTutorialSettings()
     {
         List<string> tutorialNames = new List<string>()
         {
